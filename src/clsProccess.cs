@@ -70,7 +70,7 @@ namespace AdminLogoObjectService
                         {
                             SocketException innerEx = ex.InnerException as SocketException;
 
-                            if (innerEx == null || innerEx.ErrorCode != 10060)
+                            if (innerEx == null || (innerEx.ErrorCode != 10060 && innerEx.ErrorCode != 10035))
                                 throw ex;
                             else
                                 i = 0;

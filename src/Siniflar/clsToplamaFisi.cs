@@ -2,9 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Data.SqlClient;
 using System.Xml.Serialization;
-using LogoFunctions;
 using AdminLogoObjectService.General;
-using AdminLogoObjectService.Models;
 
 namespace AdminLogoObjectService.Siniflar
 {
