@@ -25,10 +25,13 @@ namespace AdminLogoObjectService.Tests
 
         public ServiceHost() : this(FreePort()) { }
 
+        /// <summary>The checkout's top folder, from this assembly's tests/X/bin/CONFIG/net48.</summary>
+        public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../.."));
+
         public ServiceHost(int mailPort)
         {
             string config = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/')).Parent.Name;
-            string built = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../src/bin", config, "net48"));
+            string built = Path.Combine(Root, "src/bin", config, "net48");
             Directory.CreateDirectory(Dir);
             foreach (string file in Directory.GetFiles(built))
                 if (new[] { ".exe", ".dll", ".config", ".so", ".sql" }.Contains(Path.GetExtension(file)))
