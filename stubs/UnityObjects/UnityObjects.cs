@@ -76,14 +76,19 @@ namespace UnityObjects
             return false;
         }
 
+        /// <summary>A command whose @p0, @p1, ... take args.</summary>
+        internal static SqliteCommand Command(SqliteConnection con, string sql, object[] args)
+        {
+            SqliteCommand com = new SqliteCommand(sql, con);
+            for (int i = 0; i < args.Length; i++)
+                com.Parameters.AddWithValue("@p" + i, args[i]);
+            return com;
+        }
+
         internal static long Scalar(SqliteConnection con, string sql, params object[] args)
         {
-            using (SqliteCommand com = new SqliteCommand(sql, con))
-            {
-                for (int i = 0; i < args.Length; i++)
-                    com.Parameters.AddWithValue("@p" + i, args[i]);
+            using (SqliteCommand com = Command(con, sql, args))
                 return Convert.ToInt64(com.ExecuteScalar());
-            }
         }
 
         public void Disconnect()
@@ -280,10 +285,8 @@ namespace UnityObjects
 
         private static int Insert(SqliteConnection con, string sql, params object[] args)
         {
-            using (SqliteCommand com = new SqliteCommand(sql, con))
+            using (SqliteCommand com = UnityApplication.Command(con, sql, args))
             {
-                for (int i = 0; i < args.Length; i++)
-                    com.Parameters.AddWithValue("@p" + i, args[i]);
                 com.ExecuteNonQuery();
                 com.CommandText = "SELECT last_insert_rowid()";
                 return Convert.ToInt32(com.ExecuteScalar());

@@ -37,6 +37,7 @@ namespace AdminLogoObjectService.Tests
             sql = Background("python3", "\"" + Path.Combine(Root, "stubs/sqlserver/tds_server.py") + "\" --port " + SqlPort + " --db count.db", SqlPort);
             mail = Background("/usr/bin/python3", "-m aiosmtpd -n -l 127.0.0.1:" + mailPort + " -c aiosmtpd.handlers.Mailbox mail", mailPort);
             Start();
+            Send(T.TEST, null);
         }
 
         public string MailDir { get { return Path.Combine(Dir, "mail"); } }

@@ -7,7 +7,12 @@ namespace AdminLogoObjectService.Tests
 {
     public class ServiceFixture : ServiceHost
     {
-        public ServiceFixture() { Start(); }
+        /// <summary>Started and logged in once, so the stand-in's database exists before a test reads it.</summary>
+        public ServiceFixture()
+        {
+            Start();
+            Send(clsIletisim.enumType.TEST, null);
+        }
     }
 
     /// <summary>Start, TEST, login and request errors (jobs 1 to 3).</summary>
@@ -46,7 +51,7 @@ namespace AdminLogoObjectService.Tests
             using (ServiceHost host = new ServiceHost())
             {
                 host.Start("Admin", "4096", host.Port.ToString(), "mail.local", "a@b.c", "s3cret", "25", "True", "False", host.DbPath, "400");
-                for (int i = 0; i < 100 && !File.ReadAllText(host.IniPath).Contains("SendTimeOut=400"); i++)
+                for (int i = 0; i < 300 && !File.ReadAllText(host.IniPath).Contains("SendTimeOut=400"); i++)
                     System.Threading.Thread.Sleep(100);
                 host.Stop();
                 var ini = File.ReadAllLines(host.IniPath).Where(l => l.Contains("=")).ToDictionary(l => l.Split('=')[0], l => l.Substring(l.IndexOf('=') + 1));
