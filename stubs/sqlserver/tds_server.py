@@ -74,7 +74,7 @@ def result_set(names, rows):
             elif kind == "float":
                 data += bytes([8]) + struct.pack("<d", float(value))
             else:
-                text = (value.decode("latin-1") if isinstance(value, bytes) else str(value)).encode("utf-16-le")
+                text = str(value).encode("utf-16-le")
                 data += struct.pack("<H", len(text)) + text
         out += bytes(data)
     return out + done(0x10, len(rows))
@@ -132,21 +132,17 @@ class Handler(socketserver.BaseRequestHandler):
         self.send(tokens + done(0))
 
     def batch(self, payload):
-        headers = struct.unpack("<I", payload[:4])[0] if len(payload) >= 4 else 0
-        sql = payload[headers:].decode("utf-16-le") if 0 < headers <= len(payload) else payload.decode("utf-16-le")
+        headers = struct.unpack("<I", payload[:4])[0]  # ALL_HEADERS (TDS 7.2 and newer) before the text
+        sql = payload[headers:].decode("utf-16-le")
         try:
             with self.server.lock:
                 con = sqlite3.connect(self.server.db)
                 try:
-                    if sqlite3.complete_statement(sql) and sql.strip().rstrip(";").count(";") > 0:
-                        con.executescript(sql)
-                        out = done(0x10)
+                    cur = con.execute(sql)
+                    if cur.description:
+                        out = result_set([d[0] for d in cur.description], cur.fetchall())
                     else:
-                        cur = con.execute(sql)
-                        if cur.description:
-                            out = result_set([d[0] for d in cur.description], cur.fetchall())
-                        else:
-                            out = done(0x10, max(cur.rowcount, 0))
+                        out = done(0x10, max(cur.rowcount, 0))
                     con.commit()
                 finally:
                     con.close()
@@ -165,8 +161,6 @@ class Handler(socketserver.BaseRequestHandler):
                 self.login(payload)
             elif kind == 0x01:
                 self.batch(payload)
-            elif kind == 0x06:  # attention: the batch already ended
-                self.send(done(0x20))
             else:
                 self.send(error("TDS message type %d is not supported" % kind) + done(0x02))
 
