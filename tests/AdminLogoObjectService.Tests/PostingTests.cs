@@ -262,9 +262,9 @@ namespace AdminLogoObjectService.Tests
         public void Cek_senet_and_sayim_are_answered_without_a_post(string name)
         {
             T type = (T)Enum.Parse(typeof(T), name);
-            string before = service.Rows("SELECT COUNT(*) AS N FROM POSTED")[0]["N"];
+            string before = service.PostedCount();
             Assert.Equal(Done, service.Send(type, null));
-            Assert.Equal(before, service.Rows("SELECT COUNT(*) AS N FROM POSTED")[0]["N"]);
+            Assert.Equal(before, service.PostedCount());
         }
 
         [Fact]
@@ -273,10 +273,10 @@ namespace AdminLogoObjectService.Tests
             clsSiparis sip = new clsSiparis { depoID = 1, tarih = Tarih };
             sip.detay.Add(new clsSiparis.clsDetay { stokID = 1, miktar = 1 });
             sip.detay.Add(new clsSiparis.clsDetay { stokID = 999, miktar = 1 });
-            string before = service.Rows("SELECT COUNT(*) AS N FROM POSTED")[0]["N"];
+            string before = service.PostedCount();
 
             Assert.Equal("False XML Errors \n2 : TRANSACTIONS line 2: MASTER_CODE is empty\n", service.Send(T.siparis, sip));
-            Assert.Equal(before, service.Rows("SELECT COUNT(*) AS N FROM POSTED")[0]["N"]);
+            Assert.Equal(before, service.PostedCount());
         }
 
         [Fact]

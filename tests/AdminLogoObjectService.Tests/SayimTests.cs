@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
-using System.Threading;
 using AdminLogoObjectService.Siniflar;
 using Mono.Data.Sqlite;
 using OfficeOpenXml;
@@ -46,14 +44,7 @@ namespace AdminLogoObjectService.Tests
         {
             ProcessStartInfo psi = new ProcessStartInfo(file, args) { WorkingDirectory = Dir, UseShellExecute = false };
             Process p = Process.Start(psi);
-            for (int i = 0; i < 100; i++)
-            {
-                try
-                {
-                    using (new TcpClient("127.0.0.1", port)) return p;
-                }
-                catch (SocketException) { Thread.Sleep(100); }
-            }
+            WaitForPort(port, new byte[0]);
             return p;
         }
 
@@ -99,9 +90,9 @@ namespace AdminLogoObjectService.Tests
         [Fact]
         public void Count_slip_of_a_table_without_differences_posts_nothing()
         {
-            string before = service.Rows("SELECT COUNT(*) AS N FROM POSTED")[0]["N"];
+            string before = service.PostedCount();
             Assert.Equal("True İşlem Tamamlandı", service.Send(T.sayimFazlaFisi, service.Request("esit")));
-            Assert.Equal(before, service.Rows("SELECT COUNT(*) AS N FROM POSTED")[0]["N"]);
+            Assert.Equal(before, service.PostedCount());
         }
 
         [Fact]

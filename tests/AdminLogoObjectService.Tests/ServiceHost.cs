@@ -63,18 +63,25 @@ namespace AdminLogoObjectService.Tests
             psi.UseShellExecute = false;
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
             process = Process.Start(psi);
-            for (int i = 0; i < 150 && args.Length == 0; i++)
+            // A client ends its connection with ESC; one that just closes leaves its thread reading.
+            if (args.Length == 0)
+                WaitForPort(Port, new byte[] { 27 });
+            return this;
+        }
+
+        /// <summary>Waits up to 30 s until the port takes a connection, then sends it hello.</summary>
+        public static void WaitForPort(int port, byte[] hello)
+        {
+            for (int i = 0; i < 150; i++)
             {
                 try
                 {
-                    // A client ends its connection with ESC; one that just closes leaves its thread reading.
-                    using (TcpClient probe = new TcpClient("127.0.0.1", Port))
-                        probe.GetStream().Write(new byte[] { 27 }, 0, 1);
-                    return this;
+                    using (TcpClient probe = new TcpClient("127.0.0.1", port))
+                        probe.GetStream().Write(hello, 0, hello.Length);
+                    return;
                 }
                 catch (SocketException) { Thread.Sleep(200); }
             }
-            return this;
         }
 
         public void Stop()
@@ -143,6 +150,11 @@ namespace AdminLogoObjectService.Tests
                     }
             }
             return rows;
+        }
+
+        public string PostedCount()
+        {
+            return Rows("SELECT COUNT(*) AS N FROM POSTED")[0]["N"];
         }
 
         /// <summary>The newest record that the stand-in stored for the object type, or null.</summary>
