@@ -176,7 +176,7 @@ namespace AdminLogoObjectService
         }
         public string SendDataEx()
         {
-            return clsIletisim.SerializeToString(this);
+            return result.ToString() + " " + id + " " + no + " " + message;
         }
         /// <summary>
         /// incoming string değerini request a çevirir

@@ -82,7 +82,7 @@ namespace AdminLogoObjectService.Tests
             fis.detay.Add(new clsPerakendeFatura.clsDetay { stokID = 3, miktar = 1, birimFiyat = 118, kdv = 18, birim = "ADET" });
             string answer = service.Send(T.perakendeSatisFaturasi, fis);
 
-            clsRequest req = General.clsGeneral.FromXml<clsRequest>(answer);
+            clsRequest req = clsRequest.GetDataEx(answer);
             ServiceHost.Posted r = service.Last("doSalesInvoice");
             Assert.True(req.result);
             Assert.Equal("İşlem Tamamlandı", req.message);
@@ -284,7 +284,7 @@ namespace AdminLogoObjectService.Tests
         {
             clsPerakendeFatura fis = new clsPerakendeFatura { fisNo = "PF-DUP", depoID = 1, tarih = Tarih };
             fis.detay.Add(new clsPerakendeFatura.clsDetay { stokID = 1, miktar = 1, birimFiyat = 1 });
-            Assert.StartsWith("<?xml", service.Send(T.perakendeSatisFaturasi, fis));
+            Assert.StartsWith("True ", service.Send(T.perakendeSatisFaturasi, fis));
 
             string answer = service.Send(T.perakendeSatisFaturasi, fis);
             Assert.StartsWith("False Servis İşlem Hatası: 19 : Record could not be saved\n", answer);
