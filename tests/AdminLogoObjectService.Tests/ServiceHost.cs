@@ -91,6 +91,10 @@ namespace AdminLogoObjectService.Tests
             Process.Start("kill", "-TERM " + process.Id).WaitForExit();
             if (!process.WaitForExit(15000))
                 process.Kill();
+            process.WaitForExit();
+            // A TERM that comes before mono-service handles signals kills it with its lock file
+            // left, and mono-service does not start while that file exists.
+            File.Delete(Path.Combine(Dir, "lock"));
             process = null;
         }
 
