@@ -198,12 +198,17 @@ namespace AdminLogoObjectService
         }
 
         /// <summary>
-        /// Accepts only while the slot is empty. AcceptTcpClient blocks until a client connects.
+        /// Accepts only while the slot is empty. AcceptTcpClient blocks until a client connects, or
+        /// until the listener is stopped at service stop, which ends the wait with a SocketException.
         /// </summary>
         private void AccptClnt(ref TcpClient client, TcpListener listener)
         {
             if (client == null)
-                client = listener.AcceptTcpClient();
+                try
+                {
+                    client = listener.AcceptTcpClient();
+                }
+                catch (SocketException) { }
         }
 
         public void ServiceThreadProccess()

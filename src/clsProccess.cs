@@ -47,6 +47,7 @@ namespace AdminLogoObjectService
                 Byte[] bytes = new Byte[ServiceAlteTixLogoObject.Buffer];
                 string data = null;
                 NetworkStream stream = client.GetStream();
+                Decoder utf8 = System.Text.Encoding.UTF8.GetDecoder();
                 int i;
 
                 string no = "";
@@ -58,13 +59,17 @@ namespace AdminLogoObjectService
                     i = 0;
                     no = "";
                     id = 0;
+                    bool kapandi = false;
 
                     do
                     {
                         try
                         {
                             i = stream.Read(bytes, 0, bytes.Length);
-                            data += System.Text.Encoding.UTF8.GetString(bytes, 0, i);
+                            kapandi = i == 0;
+                            char[] chars = new char[utf8.GetCharCount(bytes, 0, i)];
+                            utf8.GetChars(bytes, 0, i, chars, 0);
+                            data += new string(chars);
                         }
                         catch (IOException ex)
                         {
@@ -79,7 +84,7 @@ namespace AdminLogoObjectService
                     }
                     while (i > 0);
 
-                    if (data.Length == 1 && data[0] == (char)27)
+                    if ((data.Length == 1 && data[0] == (char)27) || (kapandi && data.Length == 0))
                         isProc = false;
                     else
                     {
@@ -347,6 +352,7 @@ namespace AdminLogoObjectService
             catch (Exception ex)
             {
                 ServiceAlteTixLogoObject.LogWrite("Proc Hata: " + ex.Message);
+                client.Close();
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using AdminLogoObjectService.Siniflar;
 using Xunit;
 using T = AdminLogoObjectService.clsIletisim.enumType;
@@ -90,6 +91,17 @@ namespace AdminLogoObjectService.Tests
             Assert.Equal("PF-100", req.no);
             AssertHeader(r, "7", "SALESMANCODE");
             Assert.Equal(new[] { "M.003", "1" }, new[] { r.Lines()[0]["MASTER_CODE"], r.Lines()[0]["VAT_INCLUDED"] });
+        }
+
+        [Fact]
+        public void Letter_split_between_two_reads_arrives_whole()
+        {
+            clsPerakendeFatura fis = new clsPerakendeFatura { fisNo = "PF-101", depoID = 1, tarih = Tarih, aciklama1 = "kasa şişe" };
+            fis.detay.Add(new clsPerakendeFatura.clsDetay { stokID = 1, miktar = 1, birimFiyat = 1 });
+            string request = new clsIletisim(1, 1, ServiceHost.User, ServiceHost.Password, T.perakendeSatisFaturasi, clsIletisim.SerializeToString(fis)).SendDataCreate();
+
+            Assert.StartsWith("True ", service.Send(request, Encoding.UTF8.GetByteCount(request.Substring(0, request.IndexOf('ş'))) + 1));
+            Assert.Equal("kasa şişe", service.Last("doSalesInvoice")["NOTES1"]);
         }
 
         [Fact]

@@ -63,7 +63,6 @@ namespace AdminLogoObjectService.Tests
             psi.UseShellExecute = false;
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
             process = Process.Start(psi);
-            // A client ends its connection with ESC; one that just closes leaves its thread reading.
             if (args.Length == 0)
                 WaitForPort(Port, new byte[] { 27 });
             return this;
@@ -84,10 +83,11 @@ namespace AdminLogoObjectService.Tests
             }
         }
 
-        public void Stop()
+        /// <summary>Stops the service with TERM and returns its exit code.</summary>
+        public int Stop()
         {
             if (process == null || process.HasExited)
-                return;
+                return 0;
             Process.Start("kill", "-TERM " + process.Id).WaitForExit();
             if (!process.WaitForExit(15000))
                 process.Kill();
@@ -95,7 +95,9 @@ namespace AdminLogoObjectService.Tests
             // A TERM that comes before mono-service handles signals kills it with its lock file
             // left, and mono-service does not start while that file exists.
             File.Delete(Path.Combine(Dir, "lock"));
+            int exitCode = process.ExitCode;
             process = null;
+            return exitCode;
         }
 
         public virtual void Dispose()
@@ -104,14 +106,23 @@ namespace AdminLogoObjectService.Tests
             Directory.Delete(Dir, true);
         }
 
-        /// <summary>Sends one request on a new connection, reads the answer, then ends with ESC.</summary>
-        public string Send(string request)
+        /// <summary>
+        /// Sends one request on a new connection, reads the answer, then ends with ESC. With split,
+        /// the service is first let start reading, and the request goes in two writes, cut at that byte.
+        /// </summary>
+        public string Send(string request, int split = 0)
         {
             using (TcpClient client = new TcpClient("127.0.0.1", Port))
             {
                 NetworkStream stream = client.GetStream();
                 byte[] bytes = Encoding.UTF8.GetBytes(request);
-                stream.Write(bytes, 0, bytes.Length);
+                if (split > 0)
+                {
+                    Thread.Sleep(1000);
+                    stream.Write(bytes, 0, split);
+                    Thread.Sleep(100);
+                }
+                stream.Write(bytes, split, bytes.Length - split);
                 client.ReceiveTimeout = 60000;
                 byte[] buffer = new byte[65536];
                 MemoryStream answer = new MemoryStream();

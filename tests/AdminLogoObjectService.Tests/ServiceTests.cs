@@ -1,6 +1,8 @@
 using System.IO;
 using CYTATOR.Utilities;
 using System.Linq;
+using System.Net.Sockets;
+using System.Text;
 using Xunit;
 
 namespace AdminLogoObjectService.Tests
@@ -46,6 +48,21 @@ namespace AdminLogoObjectService.Tests
         }
 
         [Fact]
+        public void Client_that_closes_without_ESC_is_let_go()
+        {
+            using (TcpClient client = new TcpClient("127.0.0.1", service.Port))
+            {
+                byte[] request = Encoding.UTF8.GetBytes(new clsIletisim(1, 1, ServiceHost.User, ServiceHost.Password, clsIletisim.enumType.TEST, "x").SendDataCreate());
+                client.GetStream().Write(request, 0, request.Length);
+                client.Client.Shutdown(SocketShutdown.Send);
+                client.ReceiveTimeout = 10000;
+                StreamReader reader = new StreamReader(client.GetStream());
+
+                Assert.Equal("True TEST başarılı", reader.ReadToEnd());
+            }
+        }
+
+        [Fact]
         public void Admin_start_writes_the_settings_that_a_normal_start_reads()
         {
             using (ServiceHost host = new ServiceHost())
@@ -65,7 +82,7 @@ namespace AdminLogoObjectService.Tests
 
                 host.Start();
                 Assert.Equal("True TEST başarılı", host.Send(clsIletisim.enumType.TEST, null));
-                host.Stop();
+                Assert.Equal(0, host.Stop());
                 Assert.Contains("service stop", host.Log);
             }
         }
