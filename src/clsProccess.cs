@@ -1479,9 +1479,10 @@ namespace AdminLogoObjectService
 
         private bool SayimFazlaFisiGonder(clsSayimEmail fis)
         {
+            SqlConnection db = null;
             try
             {
-                SqlConnection db = new SqlConnection(SayimBaglantiCumlesi(fis));
+                db = new SqlConnection(SayimBaglantiCumlesi(fis));
                 db.Open();
 
                 SqlCommand com = new SqlCommand();
@@ -1524,6 +1525,7 @@ namespace AdminLogoObjectService
                     if (doMaterialSlip.Post() == false)
                     {
                         ErrorControl(doMaterialSlip);
+                        db.Close();
                         return false;
                     }
                 }
@@ -1534,6 +1536,8 @@ namespace AdminLogoObjectService
             }
             catch (Exception ex)
             {
+                if (db != null)
+                    db.Close();
                 hata = ex.Message;
                 return false;
             }
@@ -1541,9 +1545,10 @@ namespace AdminLogoObjectService
 
         private bool SayimEksikFisiGonder(clsSayimEmail fis)
         {
+            SqlConnection db = null;
             try
             {
-                SqlConnection db = new SqlConnection(SayimBaglantiCumlesi(fis));
+                db = new SqlConnection(SayimBaglantiCumlesi(fis));
                 db.Open();
 
                 SqlCommand com = new SqlCommand();
@@ -1586,6 +1591,7 @@ namespace AdminLogoObjectService
                     if (doMaterialSlip.Post() == false)
                     {
                         ErrorControl(doMaterialSlip);
+                        db.Close();
                         return false;
                     }
                 }
@@ -1596,6 +1602,8 @@ namespace AdminLogoObjectService
             }
             catch (Exception ex)
             {
+                if (db != null)
+                    db.Close();
                 hata = ex.Message;
                 return false;
             }
@@ -1696,7 +1704,7 @@ namespace AdminLogoObjectService
             }
             catch (Exception ex)
             {
-                hata += ex.Message;
+                hata = ex.Message;
                 return false;
             }
         }
