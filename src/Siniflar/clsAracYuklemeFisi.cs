@@ -312,9 +312,9 @@ namespace AdminLogoObjectService.Siniflar
                 // Only the document discounts are spread over the lines. The line discounts are
                 // already counted in each line's own amount.
                 double toplamIndirim2 = genelIndirimToplami;
-                // If the total after line discounts is zero, this ratio is Infinity or NaN and no
-                // exception is thrown. Example: 100 / 1000 = 0.1.
-                double indirimOran2 = toplamIndirim2 / toplam2;
+                // If the total after line discounts is zero, the ratio is 0. Example: 100 / 1000 =
+                // 0.1.
+                double indirimOran2 = toplam2 != 0 ? toplamIndirim2 / toplam2 : 0;
                 for (int i = 0; i < detay.Count; i++)
                 {
                     // Line net = amount - line discounts - its share of the document discounts.

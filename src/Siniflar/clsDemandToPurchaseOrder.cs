@@ -279,9 +279,8 @@ namespace AdminLogoObjectService.Siniflar
                             this.detay[i].indTutar1 = Math.Round(this.detay[i].tutar * this.detay[i].indYuzde1 / 100, 2);
                             break;
                         case 2:
-                            // With a zero tutar this divides a double by zero and gives Infinity
-                            // or NaN instead of throwing, so the catch below does not trap it.
-                            this.detay[i].indYuzde1 = this.detay[i].indTutar1 * 100 / this.detay[i].tutar;
+                            // A zero tutar gives a percent of 0.
+                            this.detay[i].indYuzde1 = this.detay[i].tutar != 0 ? this.detay[i].indTutar1 * 100 / this.detay[i].tutar : 0;
                             break;
                     }
 
@@ -298,9 +297,8 @@ namespace AdminLogoObjectService.Siniflar
                             this.detay[i].indTutar2 = Math.Round((this.detay[i].tutar - this.detay[i].indTutar1) * this.detay[i].indYuzde2 / 100, 2);
                             break;
                         case 2:
-                            // Like line 261, this yields Infinity or NaN when the first discount
-                            // uses up the whole line.
-                            this.detay[i].indYuzde2 = this.detay[i].indTutar2 * 100 / (this.detay[i].tutar - this.detay[i].indTutar1);
+                            // Likewise 0 when the first discount uses up the whole line.
+                            this.detay[i].indYuzde2 = (this.detay[i].tutar - this.detay[i].indTutar1) != 0 ? this.detay[i].indTutar2 * 100 / (this.detay[i].tutar - this.detay[i].indTutar1) : 0;
                             break;
                     }
 
@@ -323,7 +321,7 @@ namespace AdminLogoObjectService.Siniflar
                     case 2:
                         // The percent is kept unrounded so that the per-line split on line 301
                         // adds back up close to the entered amount.
-                        this.altIndYuzde = this.altIndTutar * 100 / (this.toplamTutar - this.toplamIndirim);
+                        this.altIndYuzde = (this.toplamTutar - this.toplamIndirim) != 0 ? this.altIndTutar * 100 / (this.toplamTutar - this.toplamIndirim) : 0;
                         break;
                 }
 

@@ -135,7 +135,7 @@ namespace AdminLogoObjectService.Siniflar
                             detay[i].indTutar1 = Math.Round((detay[i].tutar) * detay[i].indYuzde1 / 100, 2);
                             break;
                         case 2:
-                            detay[i].indYuzde1 = detay[i].indTutar1 * 100 / (detay[i].tutar);
+                            detay[i].indYuzde1 = detay[i].tutar != 0 ? detay[i].indTutar1 * 100 / (detay[i].tutar) : 0;
                             break;
                     }
                     switch (detay[i].indType2)
@@ -150,7 +150,7 @@ namespace AdminLogoObjectService.Siniflar
                             detay[i].indTutar2 = Math.Round((detay[i].tutar - detay[i].indTutar1) * detay[i].indYuzde2 / 100, 2);
                             break;
                         case 2:
-                            detay[i].indYuzde2 = detay[i].indTutar2 * 100 / (detay[i].tutar - detay[i].indTutar1);
+                            detay[i].indYuzde2 = (detay[i].tutar - detay[i].indTutar1) != 0 ? detay[i].indTutar2 * 100 / (detay[i].tutar - detay[i].indTutar1) : 0;
                             break;
                     }
                     toplamMiktar = toplamMiktar + detay[i].miktar;
@@ -168,7 +168,7 @@ namespace AdminLogoObjectService.Siniflar
                         altIndTutar = Math.Round((toplamTutar - toplamIndirim) * altIndYuzde / 100, 2);
                         break;
                     case 2:
-                        altIndYuzde = altIndTutar * 100 / (toplamTutar - toplamIndirim);
+                        altIndYuzde = (toplamTutar - toplamIndirim) != 0 ? altIndTutar * 100 / (toplamTutar - toplamIndirim) : 0;
                         break;
                 }
 

@@ -286,12 +286,12 @@ namespace AdminLogoObjectService.Siniflar
                     tutar -= genelIndirim[k].tutar;
                     toplamIndirim += genelIndirim[k].tutar;
                 }
-                double toplam = toplamTutar - toplamIndirim - 0;
+                double toplam = toplamTutar - toplamIndirim + genelIndirimToplami;
                 double indirimler = genelIndirimToplami;
-                double satirOran = indirimler / toplam;
+                double satirOran = toplam != 0 ? indirimler / toplam : 0;
                 for (int k = 0; k < detay.Count; k++)
                 {
-                    detay[k].toplam = Math.Round((detay[k].tutar - detay[k].indirimToplami) * satirOran, 2);
+                    detay[k].toplam = detay[k].tutar - detay[k].indirimToplami - Math.Round((detay[k].tutar - detay[k].indirimToplami) * satirOran, 2);
 
                     detay[k].kdvTutar = Math.Round((detay[k].toplam * detay[k].kdv) / 100, 2);
                     toplamKdv += detay[k].kdvTutar;
@@ -484,7 +484,7 @@ namespace AdminLogoObjectService.Siniflar
                         _tutar = Math.Round((_matrah * _yuzde) / 100, 2);
                         break;
                     case 2:
-                        _yuzde = (_tutar * 100) / _matrah;
+                        _yuzde = _matrah != 0 ? (_tutar * 100) / _matrah : 0;
                         break;
                 }
                 this.OnPropertyChanged("matrah");

@@ -213,9 +213,9 @@ namespace AdminLogoObjectService.Siniflar
                 OnPropertyChanged("ItemCode"); OnPropertyChanged("ItemName");
                 OnPropertyChanged("Amount"); OnPropertyChanged("UnitCode");
                 OnPropertyChanged("Price"); OnPropertyChanged("IncVat");
-                OnPropertyChanged("fiyatString"); OnPropertyChanged("barkod");
-                OnPropertyChanged("tutar"); OnPropertyChanged("kdv");
-                OnPropertyChanged("kdvString");
+                OnPropertyChanged("PriceString"); OnPropertyChanged("barkod");
+                OnPropertyChanged("tutar"); OnPropertyChanged("Vat");
+                OnPropertyChanged("VatString");
             }
 
             public int ItemRef { get; set; }
@@ -321,9 +321,8 @@ namespace AdminLogoObjectService.Siniflar
                     }
                     else if (detay[i].indType1 == 2)
                     {
-                        // With double arithmetic, a zero line total gives infinity or NaN here
-                        // instead of throwing.
-                        detay[i].indYuzde1 = detay[i].indTutar1 * 100 / detay[i].tutar;
+                        // A zero line total gives a percentage of 0.
+                        detay[i].indYuzde1 = detay[i].tutar != 0 ? detay[i].indTutar1 * 100 / detay[i].tutar : 0;
                     }
                     
                     if (detay[i].indType2 == 0)
@@ -341,7 +340,7 @@ namespace AdminLogoObjectService.Siniflar
                     }
                     else if (detay[i].indType2 == 2)
                     {
-                        detay[i].indYuzde2 = detay[i].indTutar2 * 100 / (detay[i].tutar - detay[i].indTutar1);
+                        detay[i].indYuzde2 = (detay[i].tutar - detay[i].indTutar1) != 0 ? detay[i].indTutar2 * 100 / (detay[i].tutar - detay[i].indTutar1) : 0;
                     }
                     toplamMiktar += detay[i].Amount;
                     toplamTutar += detay[i].tutar;
@@ -361,7 +360,7 @@ namespace AdminLogoObjectService.Siniflar
                 }
                 else if (altIndType == 2)
                 {
-                    altIndYuzde = (altIndTutar * 100) / (toplamTutar - toplamIndirim);
+                    altIndYuzde = (toplamTutar - toplamIndirim) != 0 ? (altIndTutar * 100) / (toplamTutar - toplamIndirim) : 0;
                 }
 
                 // The footer discount is spread over the lines by its percentage, not its amount.

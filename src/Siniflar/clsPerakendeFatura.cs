@@ -221,7 +221,8 @@ namespace AdminLogoObjectService.Siniflar
 
                 for (int i = 0; i < detay.Count; i++)
                 {
-                    detay[i].tutar = Math.Round(detay[i].birimFiyat * detay[i].miktar, 2);
+                    // A VAT-inclusive price (incvat 1) is taken net of VAT: 118 at 18% gives 100.
+                    detay[i].tutar = Math.Round(detay[i].birimFiyat * detay[i].miktar * (detay[i].incvat == 1 ? 100 / (100 + detay[i].kdv) : 1), 2);
                     // Type 0 clears the discount, type 1 derives the amount from the percentage,
                     // type 2 derives the percentage from the amount; other values leave both as
                     // given.
@@ -237,9 +238,8 @@ namespace AdminLogoObjectService.Siniflar
                             detay[i].indTutar1 = Math.Round((detay[i].tutar * detay[i].indYuzde1) / 100, 2);
                             break;
                         case 2:
-                            // When tutar is 0 this double division gives NaN or Infinity, not an
-                            // exception, and that value flows into later sums.
-                            detay[i].indYuzde1 = (detay[i].indTutar1 * 100) / detay[i].tutar;
+                            // When tutar is 0 the percentage is 0.
+                            detay[i].indYuzde1 = detay[i].tutar != 0 ? (detay[i].indTutar1 * 100) / detay[i].tutar : 0;
                             break;
                         default:
                             break;
@@ -258,9 +258,8 @@ namespace AdminLogoObjectService.Siniflar
                             detay[i].indTutar2 = Math.Round(((detay[i].tutar - detay[i].indTutar1) * detay[i].indYuzde2) / 100, 2);
                             break;
                         case 2:
-                            // The same zero-divisor case arises when the first discount takes up
-                            // the whole line amount.
-                            detay[i].indYuzde2 = (detay[i].indTutar2 * 100) / (detay[i].tutar - detay[i].indTutar1);
+                            // Likewise 0 when the first discount takes up the whole line amount.
+                            detay[i].indYuzde2 = (detay[i].tutar - detay[i].indTutar1) != 0 ? (detay[i].indTutar2 * 100) / (detay[i].tutar - detay[i].indTutar1) : 0;
                             break;
                         default:
                             break;
@@ -284,7 +283,7 @@ namespace AdminLogoObjectService.Siniflar
                     case 2:
                         // The percentage is derived so the second loop can spread a fixed discount
                         // amount across the lines.
-                        altIndYuzde = (altIndTutar * 100) / (toplamTutar - toplamIndirim);
+                        altIndYuzde = (toplamTutar - toplamIndirim) != 0 ? (altIndTutar * 100) / (toplamTutar - toplamIndirim) : 0;
                         break;
                     default:
                         break;
@@ -299,7 +298,7 @@ namespace AdminLogoObjectService.Siniflar
                     detay[i].toplam = detay[i].tutar - detay[i].indTutar1 - detay[i].indTutar2 -
                         Math.Round((detay[i].tutar - detay[i].indTutar1 - detay[i].indTutar2) * altIndYuzde / 100, 2);
                     // VAT is charged on the net line after all discounts: 85.50 at 18% gives
-                    // 15.39. incvat is not considered, so prices are treated as VAT-exclusive.
+                    // 15.39.
                     detay[i].kdvTutar = Math.Round((detay[i].toplam) * detay[i].kdv / 100, 2);
                     toplamKdv += detay[i].kdvTutar;
                 }
@@ -345,8 +344,15 @@ namespace AdminLogoObjectService.Siniflar
                 OnPropertyChanged("fiyatString");
                 OnPropertyChanged("barkod");
                 OnPropertyChanged("tutar");
+                OnPropertyChanged("indType1");
+                OnPropertyChanged("indYuzde1");
+                OnPropertyChanged("indTutar1");
+                OnPropertyChanged("indType2");
+                OnPropertyChanged("indYuzde2");
+                OnPropertyChanged("indTutar2");
                 OnPropertyChanged("kdv");
                 OnPropertyChanged("kdvString");
+                OnPropertyChanged("kdvTutar");
             }
             public int stokID { get; set; }
             public int satirNo { get; set; }

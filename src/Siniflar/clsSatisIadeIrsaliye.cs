@@ -143,8 +143,8 @@ namespace AdminLogoObjectService.Siniflar
                             break;
                         case 1: detay[i].indTutar1 = Math.Round(detay[i].tutar * detay[i].indYuzde1 / 100, 2);
                             break;
-                        // A zero line amount gives Infinity or NaN, not an exception.
-                        case 2: detay[i].indYuzde1 = detay[i].indTutar1 * 100 / detay[i].tutar;
+                        // A zero line amount gives a percentage of 0.
+                        case 2: detay[i].indYuzde1 = detay[i].tutar != 0 ? detay[i].indTutar1 * 100 / detay[i].tutar : 0;
                             break;
                     }
                     switch (detay[i].indType2)
@@ -158,7 +158,7 @@ namespace AdminLogoObjectService.Siniflar
                         // Example: 1000, 10% then 5% gives 100 then 45.
                         case 1: detay[i].indTutar2 = Math.Round((detay[i].tutar - detay[i].indTutar1) * detay[i].indYuzde2 / 100, 2);
                             break;
-                        case 2: detay[i].indYuzde2 = detay[i].indTutar2 * 100 / (detay[i].tutar - detay[i].indTutar1);
+                        case 2: detay[i].indYuzde2 = (detay[i].tutar - detay[i].indTutar1) != 0 ? detay[i].indTutar2 * 100 / (detay[i].tutar - detay[i].indTutar1) : 0;
                             break;
                     }
 
@@ -178,7 +178,7 @@ namespace AdminLogoObjectService.Siniflar
                     // assignments later update Net again.
                     case 1: altIndTutar = Math.Round((toplamTutar - toplamIndirim) * altIndYuzde / 100, 2);
                         break;
-                    case 2: altIndYuzde = altIndTutar * 100 / (toplamTutar - toplamIndirim);
+                    case 2: altIndYuzde = (toplamTutar - toplamIndirim) != 0 ? altIndTutar * 100 / (toplamTutar - toplamIndirim) : 0;
                         break;
                 }
 

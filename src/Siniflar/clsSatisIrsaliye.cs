@@ -302,7 +302,7 @@ namespace AdminLogoObjectService.Siniflar
                             this.detay[i].indTutar1 = Math.Round(this.detay[i].tutar * this.detay[i].indYuzde1 / 100, 2);
                             break;
                         case 2:
-                            this.detay[i].indYuzde1 = this.detay[i].indTutar1 * 100 / this.detay[i].tutar;
+                            this.detay[i].indYuzde1 = this.detay[i].tutar != 0 ? this.detay[i].indTutar1 * 100 / this.detay[i].tutar : 0;
                             break;
 
                     }
@@ -317,7 +317,7 @@ namespace AdminLogoObjectService.Siniflar
                             this.detay[i].indTutar2 = Math.Round((this.detay[i].tutar - this.detay[i].indTutar1) * this.detay[i].indYuzde2 / 100, 2);
                             break;
                         case 2:
-                            this.detay[i].indYuzde2 = this.detay[i].indTutar2 * 100 / (this.detay[i].tutar - this.detay[i].indTutar1);
+                            this.detay[i].indYuzde2 = (this.detay[i].tutar - this.detay[i].indTutar1) != 0 ? this.detay[i].indTutar2 * 100 / (this.detay[i].tutar - this.detay[i].indTutar1) : 0;
                             break;
                     }
                     //toplamlara ekleme
@@ -337,7 +337,7 @@ namespace AdminLogoObjectService.Siniflar
                         this.altIndTutar = Math.Round((this.toplamTutar - this.toplamIndirim) * this.altIndYuzde / 100, 2);
                         break;
                     case 2:
-                        this.altIndYuzde = this.altIndTutar * 100 / (this.toplamTutar - this.toplamIndirim);
+                        this.altIndYuzde = (this.toplamTutar - this.toplamIndirim) != 0 ? this.altIndTutar * 100 / (this.toplamTutar - this.toplamIndirim) : 0;
                         break;
 
                 }

@@ -278,7 +278,7 @@ namespace AdminLogoObjectService.Siniflar
                             detay[i].indTutar1 = Math.Round((detay[i].tutar * detay[i].indYuzde1) / 100, 2);
                             break;
                         case 2:
-                            detay[i].indYuzde1 = (detay[i].indTutar1 * 100) / detay[i].tutar;
+                            detay[i].indYuzde1 = detay[i].tutar != 0 ? (detay[i].indTutar1 * 100) / detay[i].tutar : 0;
                             break;
                     }
                     //IND2 hesap
@@ -294,7 +294,7 @@ namespace AdminLogoObjectService.Siniflar
                             detay[i].indTutar2 = Math.Round(((detay[i].tutar - detay[i].indTutar1) * detay[i].indYuzde2) / 100, 2);
                             break;
                         case 2:
-                            detay[i].indYuzde2 = (detay[i].indTutar2 * 100) / (detay[i].tutar - detay[i].indTutar1);
+                            detay[i].indYuzde2 = (detay[i].tutar - detay[i].indTutar1) != 0 ? (detay[i].indTutar2 * 100) / (detay[i].tutar - detay[i].indTutar1) : 0;
                             break;
                     }
                     //Toplamlar hesaplanıyor.
@@ -314,7 +314,7 @@ namespace AdminLogoObjectService.Siniflar
                         altIndTutar = Math.Round(((toplamTutar - toplamIndirim) * altIndYuzde) / 100, 2);
                         break;
                     case 2:
-                        altIndYuzde = (altIndTutar * 100) / (toplamTutar - toplamIndirim);
+                        altIndYuzde = (toplamTutar - toplamIndirim) != 0 ? (altIndTutar * 100) / (toplamTutar - toplamIndirim) : 0;
                         break;
                 }
                 //Alt iskonto satir iskontolarina dagitiliyor.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using AdminLogoObjectService.Classes;
 using AdminLogoObjectService.Siniflar;
@@ -25,6 +26,59 @@ namespace AdminLogoObjectService.Tests
             Assert.Equal(32.4, sip.detay[0].toplam, 6);
             Assert.Equal(18, sip.detay[1].toplam, 6);
             Assert.Equal(5.83 + 1.44, sip.toplamKdv, 6);
+        }
+
+        [Fact]
+        public void TotalCal_gives_zero_not_NaN_when_the_slip_nets_to_zero()
+        {
+            clsAracYuklemeFisi fis = new clsAracYuklemeFisi();
+            fis.detay.Add(new clsAracYuklemeFisi.clsDetay { Price = 0, Amount = 3, Vat = 18 });
+
+            fis.TotalCal();
+
+            Assert.Equal(new double[] { 0, 0, 0 }, new[] { fis.detay[0].toplam, fis.toplamKdv, fis.Net });
+        }
+
+        [Fact]
+        public void Online_order_lines_keep_their_net_less_their_share_of_the_general_discount()
+        {
+            clsOnlineSiparis sip = new clsOnlineSiparis();
+            sip.detay.Add(new clsOnlineSiparis.clsDetay { miktar = 10, birimFiyat = 10, kdv = 18 });
+            sip.detay.Add(new clsOnlineSiparis.clsDetay { miktar = 4, birimFiyat = 25, kdv = 8 });
+
+            sip.TotalCal();
+            Assert.Equal(new double[] { 100, 18, 100, 8 }, new[] { sip.detay[0].toplam, sip.detay[0].kdvTutar, sip.detay[1].toplam, sip.detay[1].kdvTutar });
+
+            sip.genelIndirim.Add(new clsOnlineSiparis.clsIndirim { type = 2, tutar = 20 });
+            sip.TotalCal();
+            Assert.Equal(new double[] { 90, 16.2, 90, 7.2 }, new[] { sip.detay[0].toplam, sip.detay[0].kdvTutar, sip.detay[1].toplam, sip.detay[1].kdvTutar });
+        }
+
+        [Fact]
+        public void Retail_invoice_line_with_a_vat_inclusive_price_carries_the_vat_inside_it()
+        {
+            clsPerakendeFatura fis = new clsPerakendeFatura();
+            fis.detay.Add(new clsPerakendeFatura.clsDetay { miktar = 2, birimFiyat = 118, kdv = 18, incvat = 1 });
+            fis.detay.Add(new clsPerakendeFatura.clsDetay { miktar = 1, birimFiyat = 50, kdv = 8 });
+
+            fis.TotalCal();
+
+            Assert.Equal(new double[] { 36, 4 }, new[] { fis.detay[0].kdvTutar, fis.detay[1].kdvTutar });
+            Assert.Equal(236 + 54, fis.Net, 6);
+        }
+
+        [Fact]
+        public void Dispatch_line_refresh_names_the_price_and_vat_properties()
+        {
+            clsOrderToDispatch.clsDetay det = new clsOrderToDispatch.clsDetay();
+            HashSet<string> raised = new HashSet<string>();
+            det.PropertyChanged += (o, e) => raised.Add(e.PropertyName);
+
+            det.PropertyGuncelle();
+
+            Assert.Subset(raised, new HashSet<string> { "PriceString", "Vat", "VatString" });
+            foreach (string name in raised)
+                Assert.NotNull(typeof(clsOrderToDispatch.clsDetay).GetProperty(name));
         }
 
         [Fact]
