@@ -260,11 +260,11 @@ namespace AdminLogoObjectService.Siniflar
                 this.toplamIndirim = 0;
                 this.toplamKdv = 0;
 
-                // Each line's tutar is rebuilt from Price × Amount and rounded to 2 decimals
-                // before its discounts are applied.
+                // Each line's tutar is rebuilt from Price × Amount, net of VAT when IncVat is 1,
+                // and rounded to 2 decimals before its discounts are applied.
                 for (int i = 0; i < this.detay.Count; i++)
                 {
-                    this.detay[i].tutar = Math.Round(this.detay[i].Price * this.detay[i].Amount, 2);
+                    this.detay[i].tutar = Math.Round(this.detay[i].Price * this.detay[i].Amount * (this.detay[i].IncVat == 1 ? 100 / (100 + this.detay[i].Vat) : 1), 2);
 
                     switch (this.detay[i].indType1)
                     {

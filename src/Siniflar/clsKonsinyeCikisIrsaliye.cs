@@ -121,7 +121,7 @@ namespace AdminLogoObjectService.Siniflar
 
                 for (i = 0; i < detay.Count; i++)
                 {
-                    detay[i].tutar = Math.Round(detay[i].birimFiyat * detay[i].miktar, 2);
+                    detay[i].tutar = Math.Round(detay[i].birimFiyat * detay[i].miktar * (detay[i].incvat == 1 ? 100 / (100 + detay[i].kdv) : 1), 2);
                     // Type 0 clears the discount. Type 1 derives the amount from the percent. Type
                     // 2 derives the percent from the amount.
                     switch (detay[i].indType1)

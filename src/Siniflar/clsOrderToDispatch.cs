@@ -308,7 +308,7 @@ namespace AdminLogoObjectService.Siniflar
                 for (int i = 0; i < detay.Count; i++)
                 {
                     // Example: price 10 × amount 3 gives a line total of 30.00.
-                    detay[i].tutar = Math.Round(detay[i].Price * detay[i].Amount, 2);
+                    detay[i].tutar = Math.Round(detay[i].Price * detay[i].Amount * (detay[i].IncVat == 1 ? 100 / (100 + detay[i].Vat) : 1), 2);
                     if (detay[i].indType1 == 0)
                     {
                         detay[i].indType1 = 0;

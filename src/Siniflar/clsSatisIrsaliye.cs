@@ -290,7 +290,7 @@ namespace AdminLogoObjectService.Siniflar
                 for (int i = 0; i < this.detay.Count; i++)
                 {
                     //satır hesabı
-                    this.detay[i].tutar = Math.Round(this.detay[i].birimFiyat * this.detay[i].miktar, 2);
+                    this.detay[i].tutar = Math.Round(this.detay[i].birimFiyat * this.detay[i].miktar * (this.detay[i].incvat == 1 ? 100 / (100 + this.detay[i].kdv) : 1), 2);
                     switch (this.detay[i].indType1)
                     {
                         case 0:
