@@ -1525,7 +1525,6 @@ namespace AdminLogoObjectService
                     if (doMaterialSlip.Post() == false)
                     {
                         ErrorControl(doMaterialSlip);
-                        db.Close();
                         return false;
                     }
                 }
@@ -1536,10 +1535,13 @@ namespace AdminLogoObjectService
             }
             catch (Exception ex)
             {
-                if (db != null)
-                    db.Close();
                 hata = ex.Message;
                 return false;
+            }
+            finally
+            {
+                if (db != null)
+                    db.Close();
             }
         }
 
@@ -1591,7 +1593,6 @@ namespace AdminLogoObjectService
                     if (doMaterialSlip.Post() == false)
                     {
                         ErrorControl(doMaterialSlip);
-                        db.Close();
                         return false;
                     }
                 }
@@ -1602,10 +1603,13 @@ namespace AdminLogoObjectService
             }
             catch (Exception ex)
             {
-                if (db != null)
-                    db.Close();
                 hata = ex.Message;
                 return false;
+            }
+            finally
+            {
+                if (db != null)
+                    db.Close();
             }
         }
 
