@@ -286,8 +286,8 @@ namespace AdminLogoObjectService.Siniflar
                     tutar -= genelIndirim[k].tutar;
                     toplamIndirim += genelIndirim[k].tutar;
                 }
-                double toplam = toplamTutar - toplamIndirim + genelIndirimToplami;
                 double indirimler = genelIndirimToplami;
+                double toplam = toplamTutar - toplamIndirim + indirimler;
                 double satirOran = toplam != 0 ? indirimler / toplam : 0;
                 for (int k = 0; k < detay.Count; k++)
                 {
