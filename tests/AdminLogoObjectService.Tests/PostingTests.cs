@@ -98,7 +98,7 @@ namespace AdminLogoObjectService.Tests
         {
             clsPerakendeFatura fis = new clsPerakendeFatura { fisNo = "PF-101", depoID = 1, tarih = Tarih, aciklama1 = "kasa şişe" };
             fis.detay.Add(new clsPerakendeFatura.clsDetay { stokID = 1, miktar = 1, birimFiyat = 1 });
-            string request = new clsIletisim(1, 1, ServiceHost.User, ServiceHost.Password, T.perakendeSatisFaturasi, clsIletisim.SerializeToString(fis)).SendDataCreate();
+            string request = ServiceHost.Request(T.perakendeSatisFaturasi, fis);
 
             Assert.StartsWith("True ", service.Send(request, Encoding.UTF8.GetByteCount(request.Substring(0, request.IndexOf('ş'))) + 1));
             Assert.Equal("kasa şişe", service.Last("doSalesInvoice")["NOTES1"]);

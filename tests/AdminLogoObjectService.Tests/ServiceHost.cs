@@ -140,10 +140,16 @@ namespace AdminLogoObjectService.Tests
             }
         }
 
-        internal string Send(clsIletisim.enumType type, object document, string password = Password)
+        /// <summary>A request of firm 1, period 1 and the seed user, as a client builds it.</summary>
+        internal static string Request(clsIletisim.enumType type, object document, string password = Password)
         {
             string veri = document == null ? "x" : clsIletisim.SerializeToString(document);
-            return Send(new clsIletisim(1, 1, User, password, type, veri).SendDataCreate());
+            return new clsIletisim(1, 1, User, password, type, veri).SendDataCreate();
+        }
+
+        internal string Send(clsIletisim.enumType type, object document, string password = Password)
+        {
+            return Send(Request(type, document, password));
         }
 
         public List<Dictionary<string, string>> Rows(string sql, params object[] args)

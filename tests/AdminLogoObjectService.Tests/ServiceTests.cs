@@ -52,7 +52,7 @@ namespace AdminLogoObjectService.Tests
         {
             using (TcpClient client = new TcpClient("127.0.0.1", service.Port))
             {
-                byte[] request = Encoding.UTF8.GetBytes(new clsIletisim(1, 1, ServiceHost.User, ServiceHost.Password, clsIletisim.enumType.TEST, "x").SendDataCreate());
+                byte[] request = Encoding.UTF8.GetBytes(ServiceHost.Request(clsIletisim.enumType.TEST, null));
                 client.GetStream().Write(request, 0, request.Length);
                 client.Client.Shutdown(SocketShutdown.Send);
                 client.ReceiveTimeout = 10000;
