@@ -75,7 +75,7 @@ namespace AdminLogoObjectService
                         {
                             SocketException innerEx = ex.InnerException as SocketException;
 
-                            if (innerEx == null || (innerEx.ErrorCode != 10060 && innerEx.ErrorCode != 10035))
+                            if (innerEx == null || (innerEx.SocketErrorCode != SocketError.TimedOut && innerEx.SocketErrorCode != SocketError.WouldBlock))
                                 throw ex;
                             else
                                 i = 0;
@@ -130,7 +130,7 @@ namespace AdminLogoObjectService
                                         MesajGonder(stream, "TEST başarılı", true);
                                         break;
                                     case clsIletisim.enumType.siparis:
-                                        clsSiparis sip = (clsSiparis)clsGeneral.FromXml<clsSiparis>(iletisim.veriClass);
+                                        clsSiparis sip = clsGeneral.FromXml<clsSiparis>(iletisim.veriClass);
                                         if (SiparisGonder(sip))
                                             goto case clsIletisim.enumType.cekTahsilat;
                                         else
@@ -140,7 +140,7 @@ namespace AdminLogoObjectService
                                         }
                                         break;
                                     case clsIletisim.enumType.satisIrsaliye:
-                                        clsSatisIrsaliye sirg = (clsSatisIrsaliye)clsGeneral.FromXml<clsSatisIrsaliye>(iletisim.veriClass);
+                                        clsSatisIrsaliye sirg = clsGeneral.FromXml<clsSatisIrsaliye>(iletisim.veriClass);
                                         if (SatisIrsaliyeGonder(sirg))
                                             goto case clsIletisim.enumType.cekTahsilat;
                                         else
@@ -150,7 +150,7 @@ namespace AdminLogoObjectService
                                         }
                                         break;
                                     case clsIletisim.enumType.perakendeSatisFaturasi:
-                                        clsPerakendeFatura prf = (clsPerakendeFatura)clsGeneral.FromXml<clsPerakendeFatura>(iletisim.veriClass);
+                                        clsPerakendeFatura prf = clsGeneral.FromXml<clsPerakendeFatura>(iletisim.veriClass);
                                         if (PerakendeFaturaGonder(prf, ref no, ref id))
                                             goto case clsIletisim.enumType.cekTahsilat;
                                         else
@@ -160,7 +160,7 @@ namespace AdminLogoObjectService
                                         }
                                         break;
                                     case clsIletisim.enumType.alisIrsaliye:
-                                        clsAlisIrsaliye alr = (clsAlisIrsaliye)clsGeneral.FromXml<clsAlisIrsaliye>(iletisim.veriClass);
+                                        clsAlisIrsaliye alr = clsGeneral.FromXml<clsAlisIrsaliye>(iletisim.veriClass);
                                         if (AlisIrsaliyeGonder(alr))
                                             goto case clsIletisim.enumType.cekTahsilat;
                                         else
@@ -170,7 +170,7 @@ namespace AdminLogoObjectService
                                         }
                                         break;
                                     case clsIletisim.enumType.nakitTahsilat:
-                                        clsNakitTahsilat nak = (clsNakitTahsilat)clsGeneral.FromXml<clsNakitTahsilat>(iletisim.veriClass);
+                                        clsNakitTahsilat nak = clsGeneral.FromXml<clsNakitTahsilat>(iletisim.veriClass);
                                         if (NakitTahsilatGonder(nak))
                                             goto case clsIletisim.enumType.cekTahsilat;
                                         else
@@ -180,7 +180,7 @@ namespace AdminLogoObjectService
                                         }
                                         break;
                                     case clsIletisim.enumType.krediKartiTahsilat:
-                                        clsKrediKartiTahsilat kredi = (clsKrediKartiTahsilat)clsGeneral.FromXml<clsKrediKartiTahsilat>(iletisim.veriClass);
+                                        clsKrediKartiTahsilat kredi = clsGeneral.FromXml<clsKrediKartiTahsilat>(iletisim.veriClass);
                                         if (KrediKartiTahsilatGonder(kredi))
                                             goto case clsIletisim.enumType.cekTahsilat;
                                         else
@@ -190,7 +190,7 @@ namespace AdminLogoObjectService
                                         }
                                         break;
                                     case clsIletisim.enumType.siparisKontrolluSatis:
-                                        clsOnlineSiparis onsip = (clsOnlineSiparis)clsGeneral.FromXml<clsOnlineSiparis>(iletisim.veriClass);
+                                        clsOnlineSiparis onsip = clsGeneral.FromXml<clsOnlineSiparis>(iletisim.veriClass);
                                         if (OnlineSiparisGonder(onsip))
                                             goto case clsIletisim.enumType.cekTahsilat;
                                         else
@@ -205,7 +205,7 @@ namespace AdminLogoObjectService
                                         }
                                         break;
                                     case clsIletisim.enumType.siparisKontrolluAlis:
-                                        clsOnlineSiparis onsap = (clsOnlineSiparis)clsGeneral.FromXml<clsOnlineSiparis>(iletisim.veriClass);
+                                        clsOnlineSiparis onsap = clsGeneral.FromXml<clsOnlineSiparis>(iletisim.veriClass);
                                         if (OnlineAlisSiparisGonder(onsap))
                                             goto case clsIletisim.enumType.cekTahsilat;
                                         else
@@ -215,7 +215,7 @@ namespace AdminLogoObjectService
                                         }
                                         break;
                                     case clsIletisim.enumType.ambarFisi:
-                                        clsAmbarFisi amf = (clsAmbarFisi)clsGeneral.FromXml<clsAmbarFisi>(iletisim.veriClass);
+                                        clsAmbarFisi amf = clsGeneral.FromXml<clsAmbarFisi>(iletisim.veriClass);
                                         if (AmbarFisiGonder(amf))
                                             goto case clsIletisim.enumType.cekTahsilat;
                                         else
@@ -230,7 +230,7 @@ namespace AdminLogoObjectService
                                         }
                                         break;
                                     case clsIletisim.enumType.sayimEmail:
-                                        clsSayimEmail sye = (clsSayimEmail)clsGeneral.FromXml<clsSayimEmail>(iletisim.veriClass);
+                                        clsSayimEmail sye = clsGeneral.FromXml<clsSayimEmail>(iletisim.veriClass);
                                         if (SayimEmailFisiGonder(sye))
                                             goto case clsIletisim.enumType.cekTahsilat;
                                         else
@@ -240,7 +240,7 @@ namespace AdminLogoObjectService
                                         }
                                         break;
                                     case clsIletisim.enumType.sayimFazlaFisi:
-                                        clsSayimEmail syef = (clsSayimEmail)clsGeneral.FromXml<clsSayimEmail>(iletisim.veriClass);
+                                        clsSayimEmail syef = clsGeneral.FromXml<clsSayimEmail>(iletisim.veriClass);
                                         if (SayimFazlaFisiGonder(syef))
                                             goto case clsIletisim.enumType.cekTahsilat;
                                         else
@@ -250,7 +250,7 @@ namespace AdminLogoObjectService
                                         }
                                         break;
                                     case clsIletisim.enumType.sayimEksikFisi:
-                                        clsSayimEmail sayek = (clsSayimEmail)clsGeneral.FromXml<clsSayimEmail>(iletisim.veriClass);
+                                        clsSayimEmail sayek = clsGeneral.FromXml<clsSayimEmail>(iletisim.veriClass);
                                         if (SayimEksikFisiGonder(sayek))
                                             goto case clsIletisim.enumType.cekTahsilat;
                                         else
@@ -260,7 +260,7 @@ namespace AdminLogoObjectService
                                         }
                                         break;
                                     case clsIletisim.enumType.fireFisi:
-                                        clsFireFisi ff = (clsFireFisi)clsGeneral.FromXml<clsFireFisi>(iletisim.veriClass);
+                                        clsFireFisi ff = clsGeneral.FromXml<clsFireFisi>(iletisim.veriClass);
                                         if (FireFisiGonder(ff))
                                             goto case clsIletisim.enumType.cekTahsilat;
                                         else
@@ -270,7 +270,7 @@ namespace AdminLogoObjectService
                                         }
                                         break;
                                     case clsIletisim.enumType.sarfFisi:
-                                        clsSarfFisi sf = (clsSarfFisi)clsGeneral.FromXml<clsSarfFisi>(iletisim.veriClass);
+                                        clsSarfFisi sf = clsGeneral.FromXml<clsSarfFisi>(iletisim.veriClass);
                                         if (SarfFisiGonder(sf))
                                             goto case clsIletisim.enumType.cekTahsilat;
                                         else
@@ -280,7 +280,7 @@ namespace AdminLogoObjectService
                                         }
                                         break;
                                     case clsIletisim.enumType.devirFisi:
-                                        clsDevirFisi df = (clsDevirFisi)clsGeneral.FromXml<clsDevirFisi>(iletisim.veriClass);
+                                        clsDevirFisi df = clsGeneral.FromXml<clsDevirFisi>(iletisim.veriClass);
                                         if (DevirFisiGonder(df))
                                             goto case clsIletisim.enumType.cekTahsilat;
                                         else
@@ -290,7 +290,7 @@ namespace AdminLogoObjectService
                                         }
                                         break;
                                     case clsIletisim.enumType.konsinyeCikisIrsaliye:
-                                        clsKonsinyeCikisIrsaliye kirs = (clsKonsinyeCikisIrsaliye)clsGeneral.FromXml<clsKonsinyeCikisIrsaliye>(iletisim.veriClass);
+                                        clsKonsinyeCikisIrsaliye kirs = clsGeneral.FromXml<clsKonsinyeCikisIrsaliye>(iletisim.veriClass);
                                         if (KonsinyeCikisIrsaliyeGonder(kirs))
                                             goto case clsIletisim.enumType.cekTahsilat;
                                         else
@@ -300,7 +300,7 @@ namespace AdminLogoObjectService
                                         }
                                         break;
                                     case clsIletisim.enumType.taleptenAmbarFisi:
-                                        clsOnlineTalepFisi taf = (clsOnlineTalepFisi)clsGeneral.FromXml<clsOnlineTalepFisi>(iletisim.veriClass);
+                                        clsOnlineTalepFisi taf = clsGeneral.FromXml<clsOnlineTalepFisi>(iletisim.veriClass);
                                         if (OnlineTalepFisiGonder(taf))
                                             goto case clsIletisim.enumType.cekTahsilat;
                                         else
@@ -315,7 +315,7 @@ namespace AdminLogoObjectService
                                         MesajGonder(stream, "İşlem Tamamlandı", true, no, id);
                                         break;
                                     case clsIletisim.enumType.cariKart:
-                                        clsCariKart crk = (clsCariKart)clsGeneral.FromXml<clsCariKart>(iletisim.veriClass);
+                                        clsCariKart crk = clsGeneral.FromXml<clsCariKart>(iletisim.veriClass);
                                         if (CariKartGonder(crk))
                                             goto case clsIletisim.enumType.cekTahsilat;
                                         else
@@ -325,7 +325,7 @@ namespace AdminLogoObjectService
                                         }
                                         break;
                                     case clsIletisim.enumType.sevkAdresi:
-                                        clsSevkAdresi smk = (clsSevkAdresi)clsGeneral.FromXml<clsSevkAdresi>(iletisim.veriClass);
+                                        clsSevkAdresi smk = clsGeneral.FromXml<clsSevkAdresi>(iletisim.veriClass);
                                         if (SevkAdresiGonder(smk))
                                             goto case clsIletisim.enumType.cekTahsilat;
                                         else
@@ -381,7 +381,7 @@ namespace AdminLogoObjectService
                 if (sip.cariID > 0)
                     cari = LobjectKoduGetir(sip.cariID, enumLogoTable.cari);
 
-                Data doSalesOrderSlip = (Data)clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doSalesOrderSlip);
+                Data doSalesOrderSlip = clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doSalesOrderSlip);
                 doSalesOrderSlip.New();
                 doSalesOrderSlip.DataFields.FieldByName("NUMBER").Value = "~";
                 doSalesOrderSlip.DataFields.FieldByName("DATE").Value = sip.tarih.ToString("dd.MM.yyyy");
@@ -419,7 +419,7 @@ namespace AdminLogoObjectService
                 doSalesOrderSlip.DataFields.FieldByName("ORDER_STATUS").Value = 1;
 
                 doSalesOrderSlip.DataFields.FieldByName("CURRSEL_TOTAL").Value = 1;
-                Lines slines = (Lines)doSalesOrderSlip.DataFields.FieldByName("TRANSACTIONS").Lines;
+                Lines slines = doSalesOrderSlip.DataFields.FieldByName("TRANSACTIONS").Lines;
                 foreach (clsSiparis.clsDetay det in sip.detay)
                 {
                     slines.AppendLine();
@@ -526,7 +526,7 @@ namespace AdminLogoObjectService
                 if (fis.cariID > 0)
                     cari = LobjectKoduGetir(fis.cariID, enumLogoTable.cari);
 
-                Data doSalesDispatch = (Data)clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doSalesDispatch);
+                Data doSalesDispatch = clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doSalesDispatch);
                 doSalesDispatch.New();
                 doSalesDispatch.DataFields.FieldByName("TYPE").Value = 8;
                 doSalesDispatch.DataFields.FieldByName("NUMBER").Value = "~";
@@ -555,7 +555,7 @@ namespace AdminLogoObjectService
                     doSalesDispatch.DataFields.FieldByName("SALESMANCODE").Value = pls;
 
                 doSalesDispatch.DataFields.FieldByName("CURRSEL_TOTALS").Value = 1;
-                Lines slines = (Lines)doSalesDispatch.DataFields.FieldByName("TRANSACTIONS").Lines;
+                Lines slines = doSalesDispatch.DataFields.FieldByName("TRANSACTIONS").Lines;
                 foreach (clsSatisIrsaliye.clsDetay det in fis.detay)
                 {
                     slines.AppendLine();
@@ -658,7 +658,7 @@ namespace AdminLogoObjectService
                 if (fis.cariID > 0)
                     cari = LobjectKoduGetir(fis.cariID, enumLogoTable.cari);
 
-                Data doSalesInvoice = (Data)clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doSalesInvoice);
+                Data doSalesInvoice = clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doSalesInvoice);
                 doSalesInvoice.New();
                 doSalesInvoice.DataFields.FieldByName("TYPE").Value = 7;
                 doSalesInvoice.DataFields.FieldByName("NUMBER").Value = fis.fisNo;
@@ -688,7 +688,7 @@ namespace AdminLogoObjectService
                     doSalesInvoice.DataFields.FieldByName("SALESMANCODE").Value = pls;
 
                 doSalesInvoice.DataFields.FieldByName("CURRSEL_TOTALS").Value = 1;
-                Lines slines = (Lines)doSalesInvoice.DataFields.FieldByName("TRANSACTIONS").Lines;
+                Lines slines = doSalesInvoice.DataFields.FieldByName("TRANSACTIONS").Lines;
                 foreach (clsPerakendeFatura.clsDetay det in fis.detay)
                 {
                     slines.AppendLine();
@@ -794,7 +794,7 @@ namespace AdminLogoObjectService
                 if (fis.cariID > 0)
                     cari = LobjectKoduGetir(fis.cariID, enumLogoTable.cari);
 
-                Data doSalesDispatch = (Data)clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doSalesDispatch);
+                Data doSalesDispatch = clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doSalesDispatch);
                 doSalesDispatch.New();
                 doSalesDispatch.DataFields.FieldByName("TYPE").Value = 9;
                 doSalesDispatch.DataFields.FieldByName("NUMBER").Value = "~";
@@ -823,7 +823,7 @@ namespace AdminLogoObjectService
                     doSalesDispatch.DataFields.FieldByName("SALESMANCODE").Value = pls;
 
                 doSalesDispatch.DataFields.FieldByName("CURRSEL_TOTALS").Value = 1;
-                Lines slines = (Lines)doSalesDispatch.DataFields.FieldByName("TRANSACTIONS").Lines;
+                Lines slines = doSalesDispatch.DataFields.FieldByName("TRANSACTIONS").Lines;
                 foreach (clsKonsinyeCikisIrsaliye.clsDetay det in fis.detay)
                 {
                     slines.AppendLine();
@@ -927,7 +927,7 @@ namespace AdminLogoObjectService
                 if (fis.cariID > 0)
                     cari = LobjectKoduGetir(fis.cariID, enumLogoTable.cari);
 
-                Data doPurchDispatch = (Data)clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doPurchDispatch);
+                Data doPurchDispatch = clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doPurchDispatch);
                 doPurchDispatch.New();
                 doPurchDispatch.DataFields.FieldByName("TYPE").Value = 1;
                 doPurchDispatch.DataFields.FieldByName("NUMBER").Value = "~";
@@ -956,7 +956,7 @@ namespace AdminLogoObjectService
                     doPurchDispatch.DataFields.FieldByName("SALESMANCODE").Value = pls;
 
                 doPurchDispatch.DataFields.FieldByName("CURRSEL_TOTALS").Value = 1;
-                Lines slines = (Lines)doPurchDispatch.DataFields.FieldByName("TRANSACTIONS").Lines;
+                Lines slines = doPurchDispatch.DataFields.FieldByName("TRANSACTIONS").Lines;
                 foreach (clsAlisIrsaliye.clsDetay det in fis.detay)
                 {
                     slines.AppendLine();
@@ -1065,7 +1065,7 @@ namespace AdminLogoObjectService
                     kasa = LobjectKoduGetir(fis.kasaID, enumLogoTable.kasa);
 
 
-                Data doSafeDepositTrans = (Data)clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doSafeDepositTrans);
+                Data doSafeDepositTrans = clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doSafeDepositTrans);
                 doSafeDepositTrans.New();
                 doSafeDepositTrans.DataFields.FieldByName("NUMBER").Value = "~";
                 doSafeDepositTrans.DataFields.FieldByName("TYPE").Value = 11;
@@ -1084,7 +1084,7 @@ namespace AdminLogoObjectService
                 doSafeDepositTrans.DataFields.FieldByName("MIN_CREATED").Value = fis.createTarih.Minute;
                 doSafeDepositTrans.DataFields.FieldByName("SEC_CREATED").Value = fis.createTarih.Second;
 
-                Lines slines = (Lines)doSafeDepositTrans.DataFields.FieldByName("ATTACHMENT_ARP").Lines;
+                Lines slines = doSafeDepositTrans.DataFields.FieldByName("ATTACHMENT_ARP").Lines;
                 slines.AppendLine();
                 slines[slines.Count - 1].FieldByName("ARP_CODE").Value = cari;
                 slines[slines.Count - 1].FieldByName("TRANNO").Value = "~";
@@ -1096,7 +1096,7 @@ namespace AdminLogoObjectService
                 if (pls != "")
                     slines[slines.Count - 1].FieldByName("SALESMAN_CODE").Value = pls;
 
-                Lines plines = (Lines)slines[slines.Count - 1].FieldByName("PAYMENT_LIST").Lines;
+                Lines plines = slines[slines.Count - 1].FieldByName("PAYMENT_LIST").Lines;
                 plines.AppendLine();
                 plines[plines.Count - 1].FieldByName("DATE").Value = fis.tarih.ToString("dd.MM.yyyy");
                 plines[plines.Count - 1].FieldByName("MODULENR").Value = 10;
@@ -1138,7 +1138,7 @@ namespace AdminLogoObjectService
                 if (fis.cariID > 0)
                     cari = LobjectKoduGetir(fis.cariID, enumLogoTable.cari);
 
-                Data doARAPVoucher = (Data)clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doARAPVoucher);
+                Data doARAPVoucher = clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doARAPVoucher);
                 doARAPVoucher.New();
                 doARAPVoucher.DataFields.FieldByName("NUMBER").Value = "~";
                 doARAPVoucher.DataFields.FieldByName("TYPE").Value = 70;
@@ -1157,7 +1157,7 @@ namespace AdminLogoObjectService
                 doARAPVoucher.DataFields.FieldByName("CURRSEL_TOTALS").Value = 1;
 
 
-                Lines slines = (Lines)doARAPVoucher.DataFields.FieldByName("TRANSACTIONS").Lines;
+                Lines slines = doARAPVoucher.DataFields.FieldByName("TRANSACTIONS").Lines;
                 slines.AppendLine();
                 slines[slines.Count - 1].FieldByName("BANKACC_CODE").Value = "009   .051";
                 slines[slines.Count - 1].FieldByName("ARP_CODE").Value = cari;
@@ -1170,7 +1170,7 @@ namespace AdminLogoObjectService
                 if (pls != "")
                     slines[slines.Count - 1].FieldByName("SALESMAN_CODE").Value = pls;
 
-                Lines plines = (Lines)slines[slines.Count - 1].FieldByName("PAYMENT_LIST").Lines;
+                Lines plines = slines[slines.Count - 1].FieldByName("PAYMENT_LIST").Lines;
                 plines.AppendLine();
                 plines[plines.Count - 1].FieldByName("DATE").Value = fis.tarih.ToString("dd.MM.yyyy");
                 plines[plines.Count - 1].FieldByName("MODULENR").Value = 5;
@@ -1205,7 +1205,7 @@ namespace AdminLogoObjectService
                 if (fis.projeID > 0)
                     pro = LobjectKoduGetir(fis.projeID, enumLogoTable.proje);
                 
-                Data doMaterialSlip = (Data)clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doMaterialSlip);
+                Data doMaterialSlip = clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doMaterialSlip);
                 doMaterialSlip.New();
                 doMaterialSlip.DataFields.FieldByName("GROUP").Value = 3;
                 doMaterialSlip.DataFields.FieldByName("TYPE").Value = 25;
@@ -1233,7 +1233,7 @@ namespace AdminLogoObjectService
 
 
                 doMaterialSlip.DataFields.FieldByName("CURRSEL_TOTALS").Value = 1;
-                Lines slines = (Lines)doMaterialSlip.DataFields.FieldByName("TRANSACTIONS").Lines;
+                Lines slines = doMaterialSlip.DataFields.FieldByName("TRANSACTIONS").Lines;
                 foreach (clsAmbarFisi.clsDetay det in fis.detay)
                 {
                     slines.AppendLine();
@@ -1274,7 +1274,7 @@ namespace AdminLogoObjectService
                 if (fis.projeID > 0)
                     pro = LobjectKoduGetir(fis.projeID, enumLogoTable.proje);
 
-                Data doMaterialSlip = (Data)clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doMaterialSlip);
+                Data doMaterialSlip = clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doMaterialSlip);
                 doMaterialSlip.New();
                 doMaterialSlip.DataFields.FieldByName("GROUP").Value = 3;
                 doMaterialSlip.DataFields.FieldByName("TYPE").Value = 11;
@@ -1299,7 +1299,7 @@ namespace AdminLogoObjectService
 
 
                 doMaterialSlip.DataFields.FieldByName("CURRSEL_TOTALS").Value = 1;
-                Lines slines = (Lines)doMaterialSlip.DataFields.FieldByName("TRANSACTIONS").Lines;
+                Lines slines = doMaterialSlip.DataFields.FieldByName("TRANSACTIONS").Lines;
                 foreach (clsFireFisi.clsDetay det in fis.detay)
                 {
                     slines.AppendLine();
@@ -1335,7 +1335,7 @@ namespace AdminLogoObjectService
                 if (fis.projeID > 0)
                     pro = LobjectKoduGetir(fis.projeID, enumLogoTable.proje);
 
-                Data doMaterialSlip = (Data)clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doMaterialSlip);
+                Data doMaterialSlip = clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doMaterialSlip);
                 doMaterialSlip.New();
                 doMaterialSlip.DataFields.FieldByName("GROUP").Value = 3;
                 doMaterialSlip.DataFields.FieldByName("TYPE").Value = 12;
@@ -1360,7 +1360,7 @@ namespace AdminLogoObjectService
 
 
                 doMaterialSlip.DataFields.FieldByName("CURRSEL_TOTALS").Value = 1;
-                Lines slines = (Lines)doMaterialSlip.DataFields.FieldByName("TRANSACTIONS").Lines;
+                Lines slines = doMaterialSlip.DataFields.FieldByName("TRANSACTIONS").Lines;
                 foreach (clsSarfFisi.clsDetay det in fis.detay)
                 {
                     slines.AppendLine();
@@ -1396,7 +1396,7 @@ namespace AdminLogoObjectService
                 if (fis.projeID > 0)
                     pro = LobjectKoduGetir(fis.projeID, enumLogoTable.proje);
 
-                Data doMaterialSlip = (Data)clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doMaterialSlip);
+                Data doMaterialSlip = clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doMaterialSlip);
                 doMaterialSlip.New();
                 doMaterialSlip.DataFields.FieldByName("GROUP").Value = 3;
                 doMaterialSlip.DataFields.FieldByName("TYPE").Value = 14;
@@ -1421,7 +1421,7 @@ namespace AdminLogoObjectService
 
 
                 doMaterialSlip.DataFields.FieldByName("CURRSEL_TOTALS").Value = 1;
-                Lines slines = (Lines)doMaterialSlip.DataFields.FieldByName("TRANSACTIONS").Lines;
+                Lines slines = doMaterialSlip.DataFields.FieldByName("TRANSACTIONS").Lines;
                 foreach (clsDevirFisi.clsDetay det in fis.detay)
                 {
                     slines.AppendLine();
@@ -1492,7 +1492,7 @@ namespace AdminLogoObjectService
 
                 if (count > 0)
                 {
-                    Data doMaterialSlip = (Data)clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doMaterialSlip);
+                    Data doMaterialSlip = clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doMaterialSlip);
                     doMaterialSlip.New();
                     doMaterialSlip.DataFields.FieldByName("GROUP").Value = 3;
                     doMaterialSlip.DataFields.FieldByName("TYPE").Value = 50;
@@ -1504,7 +1504,7 @@ namespace AdminLogoObjectService
                     doMaterialSlip.DataFields.FieldByName("SOURCE_DIVISION_NR").Value = LobjectIsyeriGetir(fis.depoID);
 
                     doMaterialSlip.DataFields.FieldByName("CURRSEL_TOTALS").Value = 1;
-                    Lines slines = (Lines)doMaterialSlip.DataFields.FieldByName("TRANSACTIONS").Lines;
+                    Lines slines = doMaterialSlip.DataFields.FieldByName("TRANSACTIONS").Lines;
 
                     com.CommandText = "select * from " + SayimTabloAdi(fis.tablo) + " where fazla > 0 ";
                     SqlDataReader dr = com.ExecuteReader();
@@ -1560,7 +1560,7 @@ namespace AdminLogoObjectService
 
                 if (count > 0)
                 {
-                    Data doMaterialSlip = (Data)clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doMaterialSlip);
+                    Data doMaterialSlip = clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doMaterialSlip);
                     doMaterialSlip.New();
                     doMaterialSlip.DataFields.FieldByName("GROUP").Value = 3;
                     doMaterialSlip.DataFields.FieldByName("TYPE").Value = 51;
@@ -1572,7 +1572,7 @@ namespace AdminLogoObjectService
                     doMaterialSlip.DataFields.FieldByName("SOURCE_DIVISION_NR").Value = LobjectIsyeriGetir(fis.depoID);
 
                     doMaterialSlip.DataFields.FieldByName("CURRSEL_TOTALS").Value = 1;
-                    Lines slines = (Lines)doMaterialSlip.DataFields.FieldByName("TRANSACTIONS").Lines;
+                    Lines slines = doMaterialSlip.DataFields.FieldByName("TRANSACTIONS").Lines;
 
                     com.CommandText = "select * from " + SayimTabloAdi(fis.tablo) + " where eksik > 0 ";
                     SqlDataReader dr = com.ExecuteReader();
@@ -1729,7 +1729,7 @@ namespace AdminLogoObjectService
                 if (sip.cariID > 0)
                     cari = LobjectKoduGetir(sip.cariID, enumLogoTable.cari);
 
-                Data doSalesDispatch = (Data)clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doSalesDispatch);
+                Data doSalesDispatch = clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doSalesDispatch);
                 doSalesDispatch.New();
                 doSalesDispatch.DataFields.FieldByName("TYPE").Value = "8";
                 doSalesDispatch.DataFields.FieldByName("NUMBER").Value = "~";
@@ -1757,7 +1757,7 @@ namespace AdminLogoObjectService
                 doSalesDispatch.DataFields.FieldByName("CURR_TRANSACTION").Value = sip.islemDovizKodu;
                 doSalesDispatch.DataFields.FieldByName("TC_RATE").Value = sip.islemDovizKuru;
 
-                Lines slines = (Lines)doSalesDispatch.DataFields.FieldByName("TRANSACTIONS").Lines;
+                Lines slines = doSalesDispatch.DataFields.FieldByName("TRANSACTIONS").Lines;
                 foreach (clsOnlineSiparis.clsDetay det in sip.detay)
                 {
                     if(det.miktar <= 0)
@@ -1850,7 +1850,7 @@ namespace AdminLogoObjectService
                 if (sip.cariID > 0)
                     cari = LobjectKoduGetir(sip.cariID, enumLogoTable.cari);
 
-                Data doPurchDispatch = (Data)clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doPurchDispatch);
+                Data doPurchDispatch = clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doPurchDispatch);
                 doPurchDispatch.New();
                 doPurchDispatch.DataFields.FieldByName("TYPE").Value = "1";
                 doPurchDispatch.DataFields.FieldByName("NUMBER").Value = "~";
@@ -1875,7 +1875,7 @@ namespace AdminLogoObjectService
 
                 doPurchDispatch.DataFields.FieldByName("CURRSEL_TOTALS").Value = 1;
 
-                Lines slines = (Lines)doPurchDispatch.DataFields.FieldByName("TRANSACTIONS").Lines;
+                Lines slines = doPurchDispatch.DataFields.FieldByName("TRANSACTIONS").Lines;
                 foreach (clsOnlineSiparis.clsDetay det in sip.detay)
                 {
                     if (det.miktar <= 0)
@@ -1954,7 +1954,7 @@ namespace AdminLogoObjectService
                 if (fis.projeID > 0)
                     pro = LobjectKoduGetir(fis.projeID, enumLogoTable.proje);
 
-                Data doMaterialSlip = (Data)clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doMaterialSlip);
+                Data doMaterialSlip = clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doMaterialSlip);
                 doMaterialSlip.New();
                 doMaterialSlip.DataFields.FieldByName("GROUP").Value = 3;
                 doMaterialSlip.DataFields.FieldByName("TYPE").Value = 25;
@@ -1975,7 +1975,7 @@ namespace AdminLogoObjectService
                     doMaterialSlip.DataFields.FieldByName("PROJECT_CODE").Value = pro;
 
                 doMaterialSlip.DataFields.FieldByName("CURRSEL_TOTALS").Value = 1;
-                Lines slines = (Lines)doMaterialSlip.DataFields.FieldByName("TRANSACTIONS").Lines;
+                Lines slines = doMaterialSlip.DataFields.FieldByName("TRANSACTIONS").Lines;
                 foreach (clsOnlineTalepFisi.clsDetay det in fis.detay)
                 {
                     slines.AppendLine();
@@ -1999,8 +1999,7 @@ namespace AdminLogoObjectService
                 fis.ambarFisiID = (int)doMaterialSlip.DataFields.FieldByName("INTERNAL_REFERENCE").Value;
                 for (int x = 0; x < fis.detay.Count; x++)
                 {
-                    var fd = fis.detay[x];
-                    fd.ambarLineID = (int)slines[x].FieldByName("INTERNAL_REFERENCE").Value;
+                    fis.detay[x].ambarLineID = (int)slines[x].FieldByName("INTERNAL_REFERENCE").Value;
                 }
 
                 if (TalepBaglantisiGonder(fis) == false)
@@ -2021,7 +2020,7 @@ namespace AdminLogoObjectService
         {
             try
             {
-                Data doDemandPegging = (Data)clsUnity.UnityApp.NewDataObject(DataObjectType.doDemandPegging);
+                Data doDemandPegging = clsUnity.UnityApp.NewDataObject(DataObjectType.doDemandPegging);
 
                 foreach (clsOnlineTalepFisi.clsDetay det in fis.detay)
                 {
@@ -2070,7 +2069,7 @@ namespace AdminLogoObjectService
         {
             try
             {
-                Data doAccountsRP = (Data)clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doAccountsRP);
+                Data doAccountsRP = clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doAccountsRP);
                 doAccountsRP.New();
 
                 doAccountsRP.DataFields.FieldByName("ACCOUNT_TYPE").Value = 3;
@@ -2114,7 +2113,7 @@ namespace AdminLogoObjectService
         {
             try
             {
-                Data doArpShipLic = (Data)clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doArpShipLic);
+                Data doArpShipLic = clsUnity.UnityApp.NewDataObject(UnityObjects.DataObjectType.doArpShipLic);
                 doArpShipLic.New();
 
                 doArpShipLic.DataFields.FieldByName("ARP_CODE").Value = fis.cariCode;
@@ -2174,7 +2173,7 @@ namespace AdminLogoObjectService
             string table = clsUnity.UnityApp.GetTableName((int)tablo, clsUnity.UnityApp.CurrentFirm, clsUnity.UnityApp.ActivePeriod);
             string sorgu = "SELECT CODE FROM " + table + " WHERE LOGICALREF=" + ID.ToString();
 
-            UnityObjects.Query Query = (UnityObjects.Query)clsUnity.UnityApp.NewQuery();
+            UnityObjects.Query Query = clsUnity.UnityApp.NewQuery();
             Query.Statement = sorgu;
             if (Query.OpenDirect())
             {
@@ -2190,7 +2189,7 @@ namespace AdminLogoObjectService
             string sonuc = "";
             string sorgu = "select BEGDATE from L_CAPIPERIOD  where FIRMNR =" + clsUnity.UnityApp.CurrentFirm.ToString() + " AND NR =" + clsUnity.UnityApp.ActivePeriod.ToString();
 
-            UnityObjects.Query Query = (UnityObjects.Query)clsUnity.UnityApp.NewQuery();
+            UnityObjects.Query Query = clsUnity.UnityApp.NewQuery();
             Query.Statement = sorgu;
             if (Query.OpenDirect())
             {
@@ -2206,7 +2205,7 @@ namespace AdminLogoObjectService
             int sonuc = 0;
             string sorgu = "select DIVISNR from L_CAPIWHOUSE where FIRMNR =" + clsUnity.UnityApp.CurrentFirm.ToString() + " AND NR =" + ambarNo.ToString();
 
-            UnityObjects.Query Query = (UnityObjects.Query)clsUnity.UnityApp.NewQuery();
+            UnityObjects.Query Query = clsUnity.UnityApp.NewQuery();
             Query.Statement = sorgu;
             if (Query.OpenDirect())
             {
