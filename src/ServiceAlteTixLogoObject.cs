@@ -11,8 +11,6 @@ using CYTATOR.Utilities;
 
 namespace AdminLogoObjectService
 {
-    #region handler threads delegates
-
     public class ServiceAlteTixLogoObject : ServiceBase
     {
         #region Configuration Parameters
@@ -108,9 +106,7 @@ namespace AdminLogoObjectService
             {
                 #region ini open
 
-                string myDizin = dizin;
-
-                string myConfFile = myDizin + "\\Conn.ini";
+                string myConfFile = dizin + "\\Conn.ini";
                 CYTATOR.Utilities.Ini.IniFile ini = new CYTATOR.Utilities.Ini.IniFile(myConfFile);
 
                 // Admin mode needs at least 11 arguments. It only writes the settings to the ini
@@ -239,10 +235,6 @@ namespace AdminLogoObjectService
                         new clsProccess(handler);
                         handler = null;
                     }
-
-                    else if (!isServiceThread && t.IsAlive)
-                    {
-                    }
                 }
 
                 mainServer.Stop();
@@ -256,6 +248,4 @@ namespace AdminLogoObjectService
             }
         }
     }
-
-    #endregion
 }
