@@ -156,7 +156,7 @@ namespace AdminLogoObjectService
         /// </summary>
         public int id { get; set; }
         /// <summary>
-        /// yapaıdci
+        /// yapıcı
         /// </summary>
         /// <param name="message"></param>
         /// <param name="result"></param>
