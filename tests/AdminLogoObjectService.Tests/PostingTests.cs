@@ -8,7 +8,7 @@ using T = AdminLogoObjectService.clsIletisim.enumType;
 
 namespace AdminLogoObjectService.Tests
 {
-    /// <summary>Each document request, posted through the ERP stand-in (jobs 4 to 20).</summary>
+    /// <summary>Each document request, posted through the ERP stand-in.</summary>
     public class PostingTests : IClassFixture<ServiceFixture>
     {
         private const string Done = "True İşlem Tamamlandı";

@@ -64,7 +64,7 @@ namespace AdminLogoObjectService.Tests
         }
     }
 
-    /// <summary>Stock count slips and the count report by mail (jobs 21 to 23).</summary>
+    /// <summary>Stock count slips and the count report by mail.</summary>
     public class SayimTests : IClassFixture<SayimFixture>
     {
         private readonly SayimFixture service;

@@ -17,7 +17,7 @@ namespace AdminLogoObjectService.Tests
         }
     }
 
-    /// <summary>Start, TEST, login and request errors (jobs 1 to 3).</summary>
+    /// <summary>Start, TEST, login and request errors.</summary>
     public class ServiceTests : IClassFixture<ServiceFixture>
     {
         private readonly ServiceFixture service;

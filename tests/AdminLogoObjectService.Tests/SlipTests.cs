@@ -7,7 +7,7 @@ using Xunit;
 
 namespace AdminLogoObjectService.Tests
 {
-    /// <summary>Slip totals for the client programs (job 24) and DataTable transport (job 25).</summary>
+    /// <summary>Slip totals for the client programs and DataTable transport.</summary>
     public class SlipTests
     {
         [Fact]
