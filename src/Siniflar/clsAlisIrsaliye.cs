@@ -367,9 +367,7 @@ namespace AdminLogoObjectService.Siniflar
         {
             try
             {
-                clsSiparis nesne = new clsSiparis();
-
-                return nesne;
+                return new clsSiparis();
             }
             catch (Exception ex)
             {

@@ -235,9 +235,7 @@ namespace AdminLogoObjectService.Siniflar
         {
             try
             {
-                clsDemandToPurchaseOrder SF = new clsDemandToPurchaseOrder();
-
-                return SF;
+                return new clsDemandToPurchaseOrder();
             }
             catch
             {

@@ -160,8 +160,7 @@ namespace AdminLogoObjectService.Siniflar
         {
             try
             {
-                clsAmbarFisi objFis = new clsAmbarFisi();
-                return objFis;
+                return new clsAmbarFisi();
             }
             catch (Exception)
             {

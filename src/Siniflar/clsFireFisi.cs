@@ -89,8 +89,7 @@ namespace AdminLogoObjectService.Siniflar
         {
             try
             {
-                clsAmbarFisi guncel = new clsAmbarFisi();
-                return guncel;
+                return new clsAmbarFisi();
             }
             catch (Exception)
             {

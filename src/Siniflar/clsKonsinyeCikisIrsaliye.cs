@@ -195,8 +195,7 @@ namespace AdminLogoObjectService.Siniflar
         {
             try
             {
-                clsSiparis guncel = new clsSiparis();
-                return guncel;
+                return new clsSiparis();
             }
             catch (Exception)
             {

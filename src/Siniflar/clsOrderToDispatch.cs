@@ -388,8 +388,7 @@ namespace AdminLogoObjectService.Siniflar
         {
             try
             {
-                clsOrderToDispatch tmp = new clsOrderToDispatch();
-                return tmp;
+                return new clsOrderToDispatch();
             }
             catch
             {

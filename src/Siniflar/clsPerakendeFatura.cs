@@ -315,8 +315,7 @@ namespace AdminLogoObjectService.Siniflar
         {
             try
             {
-                clsSiparis o = new clsSiparis();
-                return o;
+                return new clsSiparis();
             }
             catch (Exception )
             {

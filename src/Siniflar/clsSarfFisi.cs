@@ -138,8 +138,7 @@ namespace AdminLogoObjectService.Siniflar
         {
             try
             {
-                clsAmbarFisi o = new clsAmbarFisi();
-                return o;
+                return new clsAmbarFisi();
             }
             catch (Exception )
             {

@@ -374,8 +374,7 @@ namespace AdminLogoObjectService.Siniflar
         {
             try
             {
-                clsSiparis objSiparis = new clsSiparis();
-                return objSiparis;
+                return new clsSiparis();
             }
             catch (Exception)
             {
