@@ -1529,7 +1529,6 @@ namespace AdminLogoObjectService
                     }
                 }
                 com.Dispose();
-                db.Close();
 
                 return true;
             }
@@ -1597,7 +1596,6 @@ namespace AdminLogoObjectService
                     }
                 }
                 com.Dispose();
-                db.Close();
 
                 return true;
             }
