@@ -1614,12 +1614,13 @@ namespace AdminLogoObjectService
         private bool SayimEmailFisiGonder(clsSayimEmail fis)
         {
             bool sonB = true;
+            SqlConnection db = null;
             try
             {
                 string tempFileName = Path.GetTempPath() + Guid.NewGuid() + ".xlsx";
                 
 
-                SqlConnection db = new SqlConnection(SayimBaglantiCumlesi(fis));
+                db = new SqlConnection(SayimBaglantiCumlesi(fis));
                 db.Open();
 
                 SqlCommand com = new SqlCommand("select * from " + SayimTabloAdi(fis.tablo), db);
@@ -1674,11 +1675,9 @@ namespace AdminLogoObjectService
                 }
                 catch (Exception) { }
 
+                MailMessage ePosta = new MailMessage();
                 try
                 {
-
-
-                    MailMessage ePosta = new MailMessage();
                     ePosta.From = new MailAddress(ServiceAlteTixLogoObject.Email, "Sayım");
                     ePosta.To.Add(fis.Email);
                     ePosta.Attachments.Add(new Attachment(tempFileName));
@@ -1702,12 +1701,25 @@ namespace AdminLogoObjectService
                     hata += ex.Message;
                     sonB = false;
                 }
+                finally
+                {
+                    // The attachment holds the temp file open until it is disposed (under Mono the
+                    // message's Dispose leaves it open); the copy beside the exe is the one kept.
+                    ePosta.Attachments.Dispose();
+                    ePosta.Dispose();
+                    File.Delete(tempFileName);
+                }
                 return sonB;
             }
             catch (Exception ex)
             {
                 hata = ex.Message;
                 return false;
+            }
+            finally
+            {
+                if (db != null)
+                    db.Close();
             }
         }
 
