@@ -481,7 +481,8 @@ namespace AdminLogoObjectService.Siniflar
 
             /// <summary>
             /// The SL list is a new list, but it holds the same serial/lot objects. Editing one
-            /// item shows in both copies. Other reference members stay shared as well.
+            /// item shows in both copies. The discounts are copied, and the quantity event refreshes
+            /// the copy itself.
             /// </summary>
             public new clsDetay Clone()
             {
@@ -494,6 +495,13 @@ namespace AdminLogoObjectService.Siniflar
                 {
                     TheClone.SL.Add(SLitem);
                 }
+                TheClone.indirim = new BindingList<clsIndirim>();
+                foreach (clsIndirim ind in this.indirim)
+                {
+                    TheClone.indirim.Add(new clsIndirim { sira = ind.sira, ItemRef = ind.ItemRef, type = ind.type, yuzde = ind.yuzde, tutar = ind.tutar, matrah = ind.matrah });
+                }
+                TheClone.OnMiktarChange -= clsDetay_OnMiktarChange;
+                TheClone.OnMiktarChange += TheClone.clsDetay_OnMiktarChange;
 
                 return TheClone;
             }

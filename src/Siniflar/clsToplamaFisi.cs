@@ -639,8 +639,8 @@ namespace AdminLogoObjectService.Siniflar
 
             /// <summary>
             /// Shallow copy with its own SL list, so adding or removing serial/lot entries on the
-            /// copy leaves the original's list alone. The entries themselves, and the indirim list,
-            /// stay shared with the original.
+            /// copy leaves the original's list alone. The entries themselves stay shared with the
+            /// original; the discounts are copied, and the quantity event refreshes the copy itself.
             /// </summary>
             public clsDetay Clone()
             {
@@ -650,6 +650,13 @@ namespace AdminLogoObjectService.Siniflar
                 {
                     retVal.SL.Add(sl);
                 }
+                retVal.indirim = new BindingList<clsToplamaFisi.clsIndirim>();
+                foreach (clsToplamaFisi.clsIndirim ind in indirim)
+                {
+                    retVal.indirim.Add(new clsToplamaFisi.clsIndirim { sira = ind.sira, type = ind.type, yuzde = ind.yuzde, tutar = ind.tutar, matrah = ind.matrah });
+                }
+                retVal.OnMiktarChange -= clsDetay_OnMiktarChange;
+                retVal.OnMiktarChange += retVal.clsDetay_OnMiktarChange;
                 return retVal;
             }
         }
