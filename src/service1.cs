@@ -112,8 +112,8 @@ namespace AdminLogoObjectService
                 request.user = dataArray[2];
                 request.password = dataArray[3];
                 request.veriType = (enumType)Enum.Parse(typeof(enumType), dataArray[4]);
-                int f = dataArray[0].Length + dataArray[1].Length + dataArray[2].Length + dataArray[3].Length + dataArray[4].Length + 5;
-                request.veriClass = data.Substring(f);
+                int veriBaslangici = dataArray[0].Length + dataArray[1].Length + dataArray[2].Length + dataArray[3].Length + dataArray[4].Length + 5;
+                request.veriClass = data.Substring(veriBaslangici);
                 return request;
             }
             catch (Exception ex)
