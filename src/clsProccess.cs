@@ -1613,7 +1613,7 @@ namespace AdminLogoObjectService
 
         private bool SayimEmailFisiGonder(clsSayimEmail fis)
         {
-            bool sonB = true;
+            bool sonuc = true;
             SqlConnection db = null;
             try
             {
@@ -1699,7 +1699,7 @@ namespace AdminLogoObjectService
                 {
                     ServiceAlteTixLogoObject.LogWrite(ex.Message);
                     hata += ex.Message;
-                    sonB = false;
+                    sonuc = false;
                 }
                 finally
                 {
@@ -1709,7 +1709,7 @@ namespace AdminLogoObjectService
                     ePosta.Dispose();
                     File.Delete(tempFileName);
                 }
-                return sonB;
+                return sonuc;
             }
             catch (Exception ex)
             {
