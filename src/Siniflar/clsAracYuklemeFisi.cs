@@ -298,7 +298,7 @@ namespace AdminLogoObjectService.Siniflar
 
                 // Document discounts apply to the total after line discounts. toplamIndirim grows
                 // past this point, so the base is saved first.
-                double toplam2 = toplamTutar - toplamIndirim;
+                double mal = toplamTutar - toplamIndirim;
                 kalanTutar = toplamTutar - toplamIndirim;
                 for (int i = 0; i < genelIndirim.Count; i++)
                 {
@@ -311,15 +311,14 @@ namespace AdminLogoObjectService.Siniflar
                 OnPropertyChanged("genelIndirimToplami");
                 // Only the document discounts are spread over the lines. The line discounts are
                 // already counted in each line's own amount.
-                double toplamIndirim2 = genelIndirimToplami;
                 // If the total after line discounts is zero, the ratio is 0. Example: 100 / 1000 =
                 // 0.1.
-                double indirimOran2 = toplam2 != 0 ? toplamIndirim2 / toplam2 : 0;
+                double orantili = mal != 0 ? genelIndirimToplami / mal : 0;
                 for (int i = 0; i < detay.Count; i++)
                 {
                     // Line net = amount - line discounts - its share of the document discounts.
                     // Example: 500 - 50 - round(450 x 0.1) = 405.
-                    detay[i].toplam = detay[i].tutar - detay[i].indirimToplami - Math.Round((detay[i].tutar - detay[i].indirimToplami) * indirimOran2, 2);
+                    detay[i].toplam = detay[i].tutar - detay[i].indirimToplami - Math.Round((detay[i].tutar - detay[i].indirimToplami) * orantili, 2);
                     // VAT is rounded per line before summing, so toplamKdv can differ from VAT
                     // worked out on the grand total.
                     detay[i].VatAmnt = Math.Round(detay[i].toplam * detay[i].Vat / 100, 2);

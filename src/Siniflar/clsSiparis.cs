@@ -266,8 +266,7 @@ namespace AdminLogoObjectService.Siniflar
                     /*satır tutarı*/
                     detay[i].tutar = Math.Round((detay[i].birimFiyat * detay[i].miktar), 2);
                     //IND1 hesap
-                    int typeIndirim1 = detay[i].indType1;
-                    switch (typeIndirim1)
+                    switch (detay[i].indType1)
                     {
                         case 0:
                             detay[i].indType1 = 0;
@@ -282,8 +281,7 @@ namespace AdminLogoObjectService.Siniflar
                             break;
                     }
                     //IND2 hesap
-                    int typeIndirim2 = detay[i].indType2;
-                    switch (typeIndirim2)
+                    switch (detay[i].indType2)
                     {
                         case 0:
                             detay[i].indType2 = 0;
@@ -303,8 +301,7 @@ namespace AdminLogoObjectService.Siniflar
                     toplamIndirim += detay[i].indTutar1 + detay[i].indTutar2;
                 }
                 //alt iskonto
-                int typeAltInd = altIndType;
-                switch (typeAltInd)
+                switch (altIndType)
                 {
                     case 0:
                         altIndYuzde = 0;

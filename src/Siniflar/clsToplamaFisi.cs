@@ -420,10 +420,9 @@ namespace AdminLogoObjectService.Siniflar
                 // genelIndirimToplami is a computed property with no setter, so its change has to
                 // be raised by hand.
                 OnPropertyChanged("genelIndirimToplami");
-                double toplanacak = genelIndirimToplami;
                 // Share of the goods value taken by overall discounts. Zero goods gives 0 rather
                 // than dividing by zero. Example: 20 over 200 gives 0.1.
-                double orantili = mal != 0 ? toplanacak / (mal) : 0;
+                double orantili = mal != 0 ? genelIndirimToplami / mal : 0;
                 for (int i = 0; i < detay.Count; i++)
                 {
                     // Line net = after-line-discount amount minus its rounded share of overall

@@ -696,24 +696,24 @@ namespace AdminLogoObjectService.Siniflar
                 }
                 // The base after line discounts, saved before the overall discounts are added to
                 // toplamIndirim. It is used to spread the overall discount over the lines.
-                double matrah2 = this.toplamTutar - this.toplamIndirim;
+                double mal = this.toplamTutar - this.toplamIndirim;
 
                 matrah = this.toplamTutar - this.toplamIndirim;
-                int j2 = 0;
-                while (j2 < genelIndirim.Count)
+                int k = 0;
+                while (k < genelIndirim.Count)
                 {
                     // Overall discounts stack in the same way, starting from the slip net of line
                     // discounts.
-                    genelIndirim[j2].matrah = matrah;
-                    genelIndirim[j2].sira = j2 + 1;
-                    matrah -= genelIndirim[j2].tutar;
-                    toplamIndirim += genelIndirim[j2].tutar;
-                    j2++;
+                    genelIndirim[k].matrah = matrah;
+                    genelIndirim[k].sira = k + 1;
+                    matrah -= genelIndirim[k].tutar;
+                    toplamIndirim += genelIndirim[k].tutar;
+                    k++;
                 }
                 OnPropertyChanged("genelIndirimToplami");
                 // Share of the overall discount, with a guard against dividing by zero. For
                 // example 50 / 1000 = 0.05.
-                double yuzde = matrah2 != 0 ? genelIndirimToplami / matrah2 : 0;
+                double orantili = mal != 0 ? genelIndirimToplami / mal : 0;
                 i = 0;
                 while (i < detay.Count)
                 {
@@ -721,7 +721,7 @@ namespace AdminLogoObjectService.Siniflar
                     // Line net after its own discounts, minus its rounded share of the overall
                     // discount. For example 200 - 20 = 180, then 180 - 9 = 171. Rounding each line
                     // can make the shares differ slightly from the total overall discount.
-                    detay[i].toplam = detay[i].tutar - detay[i].indirimToplami - Math.Round((detay[i].tutar - detay[i].indirimToplami) * yuzde, 2);
+                    detay[i].toplam = detay[i].tutar - detay[i].indirimToplami - Math.Round((detay[i].tutar - detay[i].indirimToplami) * orantili, 2);
                     // VAT on the line net, with Vat taken as a percentage. For example 171 x 18 /
                     // 100 = 30.78.
                     detay[i].VatAmnt = Math.Round((detay[i].toplam * detay[i].Vat) / 100, 2);
