@@ -337,17 +337,17 @@ namespace AdminLogoObjectService.Siniflar
             
             get
             {
-                bool triggerCheck = false;
+                bool sonuc = false;
                 
                 for (int i = 0; i < detay.Count; i++)
                 {
                     if (detay[i].Amount > 0)
                     {
-                        triggerCheck = true;
+                        sonuc = true;
                         break;
                     }
                 }
-                return triggerCheck;
+                return sonuc;
             }
         }
         /// <summary>
@@ -357,17 +357,17 @@ namespace AdminLogoObjectService.Siniflar
         {
             get
             {
-                bool triggerCheck = false;
+                bool sonuc = false;
 
                 for (int i = 0; i < detay.Count; i++)
                 {
                     if (detay[i].kalanMiktar > 0)
                     {
-                        triggerCheck = true;
+                        sonuc = true;
                         break;
                     }
                 }
-                return triggerCheck;
+                return sonuc;
             }
         }
 
