@@ -483,7 +483,7 @@ namespace AdminLogoObjectService.Siniflar
             /// item shows in both copies. The discounts are copied, and the quantity event refreshes
             /// the copy itself.
             /// </summary>
-            public new clsDetay Clone()
+            public clsDetay Clone()
             {
                 //shallow copy
                 clsDetay TheClone = (clsDetay)this.MemberwiseClone();

@@ -211,7 +211,7 @@ namespace AdminLogoObjectService.Siniflar
             /// The SL list is a new list holding the same serial/lot objects, so changes to an item
             /// show in both copies.
             /// </summary>
-            public new clsDetay Clone()
+            public clsDetay Clone()
             {
                 //shallow copy
                 clsDetay TheClone = (clsDetay)this.MemberwiseClone();
