@@ -3,7 +3,8 @@ using System;
 namespace AdminLogoObjectService.Siniflar
 {
     /// <summary>
-    /// A date, table text and SMTP settings for one depot, kept together as one record.
+    /// A stock count request: its date, the count table and the SQL Server that holds it (server,
+    /// user, password), the address the count report is mailed to, and the depot.
     /// </summary>
     public class clsSayimEmail : General.BusinessObjectBase
     {
