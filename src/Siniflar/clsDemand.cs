@@ -55,7 +55,7 @@ namespace AdminLogoObjectService.Siniflar
         }
 
 
-        #region toplama detay
+        #region talep detay
         /// <summary>
         /// One demand line. Only ProcureDate raises a change notice, so bound views do not refresh
         /// when the other members are set in code.
