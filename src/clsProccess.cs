@@ -2183,14 +2183,14 @@ namespace AdminLogoObjectService
             string table = clsUnity.UnityApp.GetTableName((int)tablo, clsUnity.UnityApp.CurrentFirm, clsUnity.UnityApp.ActivePeriod);
             string sorgu = "SELECT CODE FROM " + table + " WHERE LOGICALREF=" + ID.ToString();
 
-            UnityObjects.Query Query = clsUnity.UnityApp.NewQuery();
-            Query.Statement = sorgu;
-            if (Query.OpenDirect())
+            UnityObjects.Query query = clsUnity.UnityApp.NewQuery();
+            query.Statement = sorgu;
+            if (query.OpenDirect())
             {
-                if (Query.First())
-                    sonuc = Query.QueryFields[0].Value.ToString();
+                if (query.First())
+                    sonuc = query.QueryFields[0].Value.ToString();
             }
-            Query.Close();
+            query.Close();
             return sonuc;
         }
 
@@ -2199,14 +2199,14 @@ namespace AdminLogoObjectService
             string sonuc = "";
             string sorgu = "select BEGDATE from L_CAPIPERIOD  where FIRMNR =" + clsUnity.UnityApp.CurrentFirm.ToString() + " AND NR =" + clsUnity.UnityApp.ActivePeriod.ToString();
 
-            UnityObjects.Query Query = clsUnity.UnityApp.NewQuery();
-            Query.Statement = sorgu;
-            if (Query.OpenDirect())
+            UnityObjects.Query query = clsUnity.UnityApp.NewQuery();
+            query.Statement = sorgu;
+            if (query.OpenDirect())
             {
-                if (Query.First())
-                    sonuc = Query.QueryFields[0].Value.ToString();
+                if (query.First())
+                    sonuc = query.QueryFields[0].Value.ToString();
             }
-            Query.Close();
+            query.Close();
             return sonuc;
         }
 
@@ -2215,14 +2215,14 @@ namespace AdminLogoObjectService
             int sonuc = 0;
             string sorgu = "select DIVISNR from L_CAPIWHOUSE where FIRMNR =" + clsUnity.UnityApp.CurrentFirm.ToString() + " AND NR =" + ambarNo.ToString();
 
-            UnityObjects.Query Query = clsUnity.UnityApp.NewQuery();
-            Query.Statement = sorgu;
-            if (Query.OpenDirect())
+            UnityObjects.Query query = clsUnity.UnityApp.NewQuery();
+            query.Statement = sorgu;
+            if (query.OpenDirect())
             {
-                if (Query.First())
-                    sonuc = (int)Query.QueryFields[0].Value;
+                if (query.First())
+                    sonuc = (int)query.QueryFields[0].Value;
             }
-            Query.Close();
+            query.Close();
             return sonuc;
         }
     }
