@@ -299,7 +299,7 @@ namespace AdminLogoObjectService.Siniflar
                 // Document discounts apply to the total after line discounts. toplamIndirim grows
                 // past this point, so the base is saved first.
                 double mal = toplamTutar - toplamIndirim;
-                kalanTutar = toplamTutar - toplamIndirim;
+                kalanTutar = mal;
                 for (int i = 0; i < genelIndirim.Count; i++)
                 {
                     genelIndirim[i].matrah = (kalanTutar);

@@ -407,7 +407,7 @@ namespace AdminLogoObjectService.Siniflar
                 // Goods value after line discounts, captured before overall discounts are added to
                 // toplamIndirim.
                 double mal = toplamTutar - toplamIndirim;
-                matrah = toplamTutar - toplamIndirim;
+                matrah = mal;
                 // Overall discounts cascade the same way, starting from the goods value after line
                 // discounts.
                 for (int j = 0; j < genelIndirim.Count; j++)

@@ -698,7 +698,7 @@ namespace AdminLogoObjectService.Siniflar
                 // toplamIndirim. It is used to spread the overall discount over the lines.
                 double mal = this.toplamTutar - this.toplamIndirim;
 
-                matrah = this.toplamTutar - this.toplamIndirim;
+                matrah = mal;
                 int k = 0;
                 while (k < genelIndirim.Count)
                 {
